@@ -1,0 +1,147 @@
+using BusinessRepository.Repository.Courses;
+using BusinessRepository.Repository.Drivers;
+using DataLayer.Models;
+using DataLayer.Models.Request.Courses;
+using DataLayer.Models.Request.Subscriber;
+using DataLayer.Models.ViewModel.Drivers_List;
+using DataLayer.Models.ViewModel.Drivers_List.Driver_Registration;
+using DataLayer.Models.ViewModel.Drivers_List.Drivers;
+using DataLayer.Models.ViewModel.SubscriptionPlanFee;
+using Controller.Configurations;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using System.Threading.Tasks;
+using DataLayer.Models.OperatorRegistration.Request.MarketPlace;
+using DataLayer.Models.OperatorRegistration.Request.CompanyReg;
+using DataLayer.Models.ViewModel.Operator_plans;
+using System;
+using DataLayer.Models.request;
+using DataLayer.Models.Purchase;
+using BusinessRepository.Repository.Email_Template_Master;
+
+namespace Controller.Controllers.Course
+{
+    [Route("api/[controller]")]
+    [ApiController]
+    public partial class SubscribersController : ControllerBase
+    {
+
+        [HttpPut("update_subscriber")]
+        public async Task<IActionResult> UpdateCourseSubscriber([FromForm]Update_Courses update_Courses)
+        {
+            return await _subscriberRepository.UpdateSubscriberListRepos(update_Courses);
+
+        }
+        [HttpDelete("delete_course_subscriber")]
+        public async Task<IActionResult> CourseSubscriberDelete(int id, int deleted_by)
+        {
+            var result = _subscriberRepository.CourseSubscriberDeleteRepos(id, deleted_by);
+
+            return result;
+
+        }
+        [HttpGet("subscribers_paging")]
+        public async Task<IActionResult> GetSubscribers([FromQuery] UserQueryParameters queryParameters)
+        {
+            var result = await _subscriberRepository.GetSubscribersRepos(queryParameters);
+            return result;
+        }
+        [HttpGet("subscriber_byid")]
+        public async Task<IActionResult> GetSubscriptionsForCourseAdmin(int courseAdminId, int userId)
+        {
+            var result = await _subscriberRepository.GetSubscriptionsForCourseAdminRepos(courseAdminId, userId);
+            return result;
+        }
+        [HttpGet("subscribercourse_byid")]
+        public async Task<IActionResult> GetSubscriptionsForCourseAdmincourse(int courseAdminId, int userId)
+        {
+            var result = await _subscriberRepository.GetSubscriptionsForCourseAdmincourseRepos(courseAdminId, userId);
+            return result;
+        }
+
+        [HttpGet("get_driver_subscriptions")]
+        public async Task<IActionResult> GetDriverSubscriptions([FromQuery] int userId, string domainId)
+        {
+            var result = await _subscriberRepository.GetDriverSubscriptionsRepos(userId, domainId);
+            return result;
+        }
+
+        [AllowAnonymous]
+        [HttpGet("setup-payment-intent")]
+        public async Task<IActionResult> SetupPaymentIntent()
+        {
+            var result = await _subscriberRepository.SetupPaymentIntentRepos();
+            return result;
+        }
+
+        [HttpPost("create-payment-intent-no-commission")]
+        public async Task<IActionResult> CreatePaymentIntentNoCommission([FromBody] PaymentRequest paymentRequest)
+        {
+            return await _subscriberRepository.CreatePaymentIntentNoCommissionRepos(paymentRequest);
+        }
+
+        [HttpPost("transfer-commission")]
+        public async Task<IActionResult> TransferCommission([FromBody] PaymentRequest transferRequest)
+        {
+            return await _subscriberRepository.TransferCommissionRepos(transferRequest);
+        }
+
+        [HttpPost("create-checkout-session")]
+
+        public async Task<IActionResult> CreateCheckoutSession([FromBody] CheckoutSessionRequest request)
+        {
+            var result = await _subscriberRepository.CreateCheckoutSessionReps(request);
+            return result;
+        }
+
+        [HttpPost("ProcessPaymentIntentId")]
+        public IActionResult ProcessPaymentWithIntentId([FromBody] Subscription_Intent_Request subscription_Intent_Request)
+        {
+            return _subscriberRepository.ProcessPaymentWithIntentIdRep(subscription_Intent_Request);
+
+        }
+
+        [HttpGet("success")]
+        public IActionResult Success([FromQuery] string session_id)
+        {
+            var result = _subscriberRepository.SuccessRepos(session_id);
+
+            return result;
+        }
+        [HttpPost("save-payment")]
+        public async Task<IActionResult> SavePayment([FromBody] PaymentCompleteRequest paymentCompleteRequest)
+        {
+            var result = await _subscriberRepository.SavePaymentRepos(paymentCompleteRequest);
+            return result;
+        }
+
+        [AllowAnonymous]
+        [HttpPost("save-payment_opregistration")]
+        public async Task<IActionResult> SavePaymentregistration([FromBody] Subscription_Request subscription_Request)
+        {
+            var result = await _subscriberRepository.SavePaymentregistrationRepos(subscription_Request);
+            return result;
+        }
+        [HttpPost("save-payment_marketplace")]
+        public async Task<IActionResult> SavePaymentmarket([FromBody] Subscription_Requestmarket subscription_Request)
+        {
+            var result = await _subscriberRepository.SavePaymentmarketRepos(subscription_Request);
+            return result;
+        }
+        [AllowAnonymous]
+        [HttpPost("save-payment_companyreg")]
+        public async Task<IActionResult> SavePaymentcompany([FromBody] Subscription_Requestcompany subscription_Request)
+        {
+            var result = await _subscriberRepository.SavePaymentcompanyRepos(subscription_Request);
+            return result;
+        }
+        [HttpPost("save-payment_marketplacefleet")]
+        public async Task<IActionResult> SavePaymentmarketfleet([FromBody] Subscription_Requestmarketfleet subscription_Request)
+        {
+            var result = await _subscriberRepository.SavePaymentmarketfleetRepos(subscription_Request);
+            return result;
+        }
+    }
+}

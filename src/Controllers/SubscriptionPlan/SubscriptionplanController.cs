@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.Security.Claims;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.EntityFrameworkCore;
+using DataLayer;
+using DataLayer.Models.Request.Paging;
+using BusinessRepository.Price;
+using DataLayer.Models.Request.Price;
+using DataLayer.Models.Request.Subscription_PlanReq;
+using DataLayer.Models.ViewModel;
+using DataLayer.Models.Request.Tutorial;
+using BusinessRepository.Subscription_Plan;
+using DataLayer.Models.Response.Driver;
+using DataLayer.Models.Request.Driver;
+
+
+namespace Controller.Controllers.SubscriptionPlan
+{
+    [Route("api/[controller]")]
+    [ApiController]
+    public class SubscriptionplanController : ControllerBase
+    {
+        [AllowAnonymous]
+        [HttpGet]
+        [Route("get_subscriptionpriceplan")]
+        public async Task<IActionResult> GetPricePlan() // New Company
+        {
+            GeneralExecutionResponse generalExecutionResponse = new GeneralExecutionResponse();
+            generalExecutionResponse = await new Subscription_PlanBL().GetpriceplanAsync();
+            return Ok(generalExecutionResponse);
+        }
+
+        [HttpGet]
+        [Route("get_owneroperatordetails")]
+        public async Task<IActionResult> GetDriverVehicledetails([FromQuery] CompanyRequest queryParameters) // New Company
+        {
+            GeneralExecutionResponse entity = new GeneralExecutionResponse();
+            entity = await new Subscription_PlanBL().OwnerOperatorDetailsAsync(queryParameters);
+            return Ok(entity);
+        }
+
+
+        //Subscription_Admin_Api
+        [HttpPost("create_subscriptionpriceplan")]
+        public async Task<ActionResult> PostPricePlan([FromBody] Subscription_Create pricing)
+        {
+            var result = await new Subscription_PlanBL().CreatePlanDetailsAsync(pricing);
+
+            return Ok(result);
+           
+        }
+
+
+        //get_subscriptionplanbyid
+        [HttpPost]
+        [Route("get_subscriptionplanbyid")]
+        public async Task<ActionResult> GetByPlanId(Price_GetId price_GetId)
+        {
+            GeneralExecutionResponse ge = new GeneralExecutionResponse();
+            ge = await new Subscription_PlanBL().GetPlanDetailsAsync(price_GetId.sub_id);
+            return Ok(ge);
+        }
+
+        [HttpPut]
+        [Route("update_subscriptionpriceplan")]
+        public async Task<IActionResult> UpdatePricePlan([FromBody] Subscription_Update update_Priceplan)
+        {
+            GeneralExecutionResponse entity = new GeneralExecutionResponse();
+
+            entity = await new Subscription_PlanBL().UpdatePlanDetailsAsync(update_Priceplan);
+            return Ok(entity);
+        }
+
+        [HttpPut("update_subscriptionplanstatus")]
+        public async Task<IActionResult> UpdatePlanStatus(Update_Status update_Status)
+        {
+            GeneralExecutionResponse entity = new GeneralExecutionResponse();
+            entity = await new Subscription_PlanBL().UpdatePlanstatusAsync(update_Status);
+            return Ok(entity);
+
+        }
+
+        //Only for Admin Side and web side
+        [HttpGet]
+        [Route("get_subscriptionpriceplanweb")]
+        public async Task<IActionResult> GetPricePlanall() // New Company
+        {
+            GeneralExecutionResponse generalExecutionResponse = new GeneralExecutionResponse();
+            generalExecutionResponse = await new Subscription_PlanBL().GetpriceplanallAsync();
+            return Ok(generalExecutionResponse);
+        }
+
+        [HttpGet("GetmarketSubscription")]
+        public async Task<IActionResult> GetDiscountedSubscriptions(int opdriver_id)
+        {
+            var subscriptionFlow = new SubscriptionFlowService();
+            List<DiscountedSubscriptionDetailsViewModels> getdrivesub = await subscriptionFlow
+                .GetDiscountedSubscriptionsAsync(opdriver_id);
+            return Ok(getdrivesub);
+        }
+
+        [HttpGet("GetAmountDifferences")]
+        public async Task<ActionResult<SubscriptionAmountDifferenceResponse>> GetAmountDifferences()
+        {
+            return await new SubscriptionPlanBL().GetSubscriptionAmountDifferencesAsync();
+        }
+
+
+    }
+}
