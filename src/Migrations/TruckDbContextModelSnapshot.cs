@@ -2,7 +2,6 @@
 using DataLayer.Models.Context;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Infrastructure;
-using Microsoft.EntityFrameworkCore.Storage.ValueGeneration;
 
 #nullable disable
 

@@ -2,8 +2,6 @@
  * Returns a fixed list of two strings at the users route, and only to authenticated users who hold
  * the Admin role.
  */
-using BusinessRepository.Super_Admin;
-using DataLayer.Models.Request.Super_Admin;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 

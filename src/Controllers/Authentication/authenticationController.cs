@@ -5,17 +5,10 @@
  * actions share no fields, so clients may call them in any order. A static helper creates random
  * Base64 keys and is not itself an endpoint.
  */
-using BusinessRepository.Master_Table.Course;
-using BusinessRepository.Master_Table.Role_Rights;
 using DataLayer.Models.Request.Company;
-using DataLayer.Models.Request.Copany;
-using DataLayer.Models.Request.Course;
 using DataLayer.Models.Request.Course_Admin;
 using DataLayer.Models.Request.Fleet_manager;
 using DataLayer.Models.Request.Super_admin;
-using DataLayer.Models.Request.Super_Admin;
-using DataLayer.Models.Request.User.Sign_up;
-using DataLayer.Models.Response.Company;
 using Microsoft.AspNetCore.Authentication;
 using Microsoft.AspNetCore.Authentication.JwtBearer;
 using Microsoft.AspNetCore.Authorization;
@@ -26,17 +19,10 @@ using Microsoft.IdentityModel.Tokens;
 using Microsoft.Extensions.Configuration;
 using static System.Net.Mime.MediaTypeNames;
 using System.Data;
-using TruckBackend.Model;
 using System.IdentityModel.Tokens.Jwt;
 using System.Security.Claims;
 using System.Security.Cryptography;
 using System.Text;
-using BusinessRepository.Master_Table.Company;
-using BusinessRepository.Profile;
-using BusinessRepository.Super_Admin;
-using DataLayer.Models.Request.User;
-using DataLayer.Models.Response;
-using DataLayer.Models.Response.super_admin;
 using Microsoft.AspNetCore.Http.Json;
 using Microsoft.AspNetCore.Identity;
 using System;

@@ -3,15 +3,8 @@
  * listing and detailing courses and products. Each is a GET that returns 200 with no body and
  * shares no state with the others.
  */
-using Business_Logic.Masters.Practice_media;
-using Business_Logic.Roles.Course;
-using Business_Logic.Services;
-using DataLayer.Models.Master.Tutorials.Technology;
 using DataLayer.Models.Request.Paging;
-using DataLayer.Models.Request.Practice_Media;
 using DataLayer.Models.Request.Tutorial;
-using DataLayer.Models.Response.Categories;
-using DataLayer.Models.Response.SortingCourses;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;
 using System.Threading.Tasks;

@@ -3,15 +3,9 @@
  * Each group pairs a read with a mark-read PUT. The actions share no state, and each returns 200
  * with no body.
  */
-using Business_Logic.Masters.Tutorial;
 using DataLayer.Models.Master.Course_Admin;
-using DataLayer.Models.Master.Tutorials.Technology;
-using DataLayer.Models.Master.Viedo_Course;
-using DataLayer.Models.Request.AccessCourse;
 using DataLayer.Models.Request.Course_Admin;
 using DataLayer.Models.Request.Notification;
-using DataLayer.Models.Request.Viedocourse;
-using DataLayer.Models.Response.SortingCourses;
 using Microsoft.AspNetCore.Mvc;
 using System.Web;
 

@@ -3,9 +3,7 @@
  * calling any other type or holding state, so no call order applies. The create action echoes the
  * posted plan back as its response body. Every other action returns 200 with no body.
  */
-using Business_Logic.Masters.Pricing_plan;
 using DataLayer.Models.Request.Price;
-using DataLayer.Models.Request.SubscriptionMapping;
 using DataLayer.Models.Request.Tutorial;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;

@@ -4,7 +4,6 @@
  * routes. Each action returns an empty 200 OK whatever body arrives, and no state links the OTP
  * request, verification and reset steps.
  */
-using DataLayer.Config_Models;
 using DataLayer.Models;
 using DataLayer.Models.Request;
 using DataLayer.Models.Request.Super_admin;
@@ -19,11 +18,7 @@ using System.Net.NetworkInformation;
 using System.Security.Claims;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
-using static DataLayer.Models.Response.Super_admin_Response;
-using BusinessRepository.Common.Email;
 using Microsoft.EntityFrameworkCore;
-using DataLayer.Models.Response;
-using DataLayer.Models.Response.Super_admin;
 using Microsoft.Extensions.Options;
 namespace Controller.Controllers.Superadmin;
 

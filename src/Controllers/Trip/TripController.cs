@@ -13,7 +13,6 @@ using DataLayer.Models.Request.Paging;
 using DataLayer.Models.Request.Trip;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
-using static DataLayer.Models.Response.ChangePassword_Response;
 
 namespace Controller.Controllers.Trip;
 

@@ -4,13 +4,8 @@
  * lists and count reports. The class keeps no state, so each action depends only on its own bound
  * input.
  */
-using BusinessRepository.Profile;
 using DataLayer.Models.Request.Company;
-using DataLayer.Models.Request.Module;
 using DataLayer.Models.Request.Paging;
-using DataLayer.Models.Request.Setting;
-using DataLayer.Models.Request.Superadmin;
-using DataLayer.Models.Request.Tires;
 using DataLayer.Models.Request.Truck;
 using DataLayer.Models.Request.Tutorial;
 using Microsoft.AspNetCore.Authorization;

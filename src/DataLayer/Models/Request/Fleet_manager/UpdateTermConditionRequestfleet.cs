@@ -1,0 +1,4 @@
+namespace DataLayer.Models.Request.Fleet_manager
+{
+    public class UpdateTermConditionRequestfleet { }
+}

@@ -1,0 +1,4 @@
+namespace DataLayer.Models.Request.Notification
+{
+    public class Create_Mobnotification { }
+}

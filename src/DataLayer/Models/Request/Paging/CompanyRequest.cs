@@ -1,0 +1,6 @@
+namespace DataLayer.Models.Request.Paging
+{
+    public class CompanyRequest { }
+
+    public class CompanyRequestmarket { }
+}

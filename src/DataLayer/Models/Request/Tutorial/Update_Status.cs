@@ -1,0 +1,4 @@
+namespace DataLayer.Models.Request.Tutorial
+{
+    public class Update_Status { }
+}
