@@ -1,14 +1,21 @@
 using AppSettings.AppSetting;
 using AppSettings.Token;
+using DataLayer.Helpers;
+using DataLayer.Jobs;
 using Microsoft.AspNetCore.Authentication.JwtBearer;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.IdentityModel.Tokens;
+using Quartz;
 
 var builder = WebApplication.CreateBuilder(args);
 AppConfig.Configuration = builder.Configuration;
 
 builder.Services.AddControllers();
 builder.Services.AddSingleton<JwtTokenGenerator>();
+builder.Services.AddSingleton<IBackgroundJobManager, BackgroundJobManager>();
+builder.Services.AddQuartz(q =>
+    q.AddJob<SendNewEmailLoginOtpDetailsJob>(j => j.WithIdentity(JobKeys.SendNewEmailLoginOtpDetails).StoreDurably()));
+builder.Services.AddQuartzHostedService();
 
 builder.Services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme)
     .AddJwtBearer(options =>

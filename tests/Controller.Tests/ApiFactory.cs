@@ -1,5 +1,6 @@
 using System.Net.Http.Headers;
 using AppSettings.Token;
+using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -23,6 +24,14 @@ public class ApiFactory : WebApplicationFactory<Program>
     }
 
     public string ConnectionString { get; }
+
+    public SmtpSink Mail { get; } = new();
+
+    protected override void ConfigureWebHost(IWebHostBuilder builder)
+    {
+        builder.UseSetting("Smtp:Host", "127.0.0.1");
+        builder.UseSetting("Smtp:Port", Mail.Port.ToString());
+    }
 
     public void Sql(string sql, params (string, object)[] values)
     {

@@ -1,6 +1,5 @@
 using DataLayer.Data;
 using DataLayer.Models.Request.Super_admin;
-using DataLayer.Models.Response.Super_admin;
 using Quartz;
 using System.Threading.Tasks;
 using Helper.Helpers;

@@ -9,6 +9,12 @@ namespace DataLayer.Models.Context
         {
         }
 
+        public virtual DbSet<Admin> Admins { get; set; }
+        public virtual DbSet<ApmotppreferenceCourseadmin> ApmotppreferenceCourseadmins { get; set; }
+        public virtual DbSet<Apmincheckotpmaster> ApmincheckOtpmaster { get; set; }
+        public virtual DbSet<ApmincheckPasswordreset> ApmincheckPasswordresets { get; set; }
+        public virtual DbSet<UserLog> UserLogs { get; set; }
+
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
             if (!optionsBuilder.IsConfigured)
@@ -17,6 +23,8 @@ namespace DataLayer.Models.Context
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
+            modelBuilder.Entity<Admin>().HasKey(e => e.Admid);
+
             OnModelCreatingPartial(modelBuilder);
 
             // Lower-case table and column names, so hand-written SQL needs no quotes.

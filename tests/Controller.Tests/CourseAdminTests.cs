@@ -1,0 +1,97 @@
+using System.Net;
+using System.Net.Http.Headers;
+using System.Net.Http.Json;
+using System.Text.Json;
+using System.Text.RegularExpressions;
+
+namespace Controller.Tests;
+
+[Collection("api")]
+public class CourseAdminTests(ApiFactory factory)
+{
+    private readonly HttpClient _client = factory.CreateClient();
+
+    private void AddCourseAdmin(string email, string password)
+    {
+        factory.Sql("INSERT INTO admins (admname, email, admpassword, isdeleted) VALUES ('Ann', @email, @hash, 'No');" +
+                    "INSERT INTO apmotppreferencecourseadmins (admid) SELECT admid FROM admins WHERE email = @email",
+            ("email", email), ("hash", BCrypt.Net.BCrypt.HashPassword(password)));
+    }
+
+    private Task<HttpResponseMessage> Post(string route, object body) =>
+        _client.PostAsJsonAsync("api/CourseAdmin/" + route, body);
+
+    private async Task<JsonElement> Json(HttpResponseMessage response) =>
+        await response.Content.ReadFromJsonAsync<JsonElement>();
+
+    [Fact]
+    public async Task LoginGivesATokenThatTheApiAccepts()
+    {
+        AddCourseAdmin("login@example.com", "Secret1!");
+        var login = await Json(await Post("login", new { Email = "LOGIN@example.com", Password = "Secret1!" }));
+
+        var request = new HttpRequestMessage(HttpMethod.Put, "api/CourseAdmin/update_termcondition")
+        {
+            Content = JsonContent.Create(new { course_admin_id = login.GetProperty("course_admin_id").GetInt32(), termcondition = 1 })
+        };
+        request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", login.GetProperty("access_token").GetString());
+        Assert.Equal(HttpStatusCode.OK, (await _client.SendAsync(request)).StatusCode);
+    }
+
+    [Fact]
+    public async Task LoginWithAWrongPasswordIsRefused()
+    {
+        AddCourseAdmin("wrong@example.com", "Secret1!");
+        var response = await Post("login", new { Email = "wrong@example.com", Password = "Secret2!" });
+        Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
+        Assert.Equal("Invalid email or password.", (await Json(response)).GetProperty("message").GetString());
+    }
+
+    [Fact]
+    public async Task TheMailedCodeVerifiesAndAWrongOneDoesNot()
+    {
+        AddCourseAdmin("otp@example.com", "Secret1!");
+        Assert.Equal(HttpStatusCode.OK, (await Post("request_otp", new { Email = "otp@example.com" })).StatusCode);
+        var mail = (await factory.Mail.NextMessage()).Replace("=\r\n", "");
+        Assert.Contains("To: otp@example.com", mail);
+        var code = Regex.Match(mail, @"\d{32}").Value;
+
+        var wrong = await Post("verify_otp", new { email = "otp@example.com", otp = "1" + code[1..] });
+        Assert.Equal("OTP DO NOT MATCHED !", (await Json(wrong)).GetProperty("message").GetString());
+        var right = await Post("verify_otp", new { email = "otp@example.com", otp = code });
+        Assert.Equal("OTP Verified Successfully !", (await Json(right)).GetProperty("message").GetString());
+    }
+
+    [Fact]
+    public async Task ForgotPasswordAnswersOnlyForAKnownEmail()
+    {
+        AddCourseAdmin("forgot@example.com", "Secret1!");
+        Assert.Equal(HttpStatusCode.OK, (await Post("forgot_password", new { email = "forgot@example.com" })).StatusCode);
+        Assert.Equal(HttpStatusCode.Unauthorized, (await Post("forgot_password", new { email = "nobody@example.com" })).StatusCode);
+    }
+
+    [Fact]
+    public async Task ResetPasswordReplacesThePasswordOnce()
+    {
+        AddCourseAdmin("reset@example.com", "Secret1!");
+        factory.Sql("INSERT INTO apmincheckpasswordresets (email, requestid, usedstatus, requestedtimestamp) VALUES ('reset@example.com', 'r1', 0, now())");
+        var reset = new { email = "reset@example.com", request_id = "r1", password = "NewPass2!" };
+
+        Assert.Equal(HttpStatusCode.OK, (await Post("reset_password", reset)).StatusCode);
+        Assert.Equal(HttpStatusCode.BadRequest, (await Post("reset_password", reset)).StatusCode);
+        Assert.Equal(HttpStatusCode.Unauthorized, (await Post("login", new { Email = "reset@example.com", Password = "Secret1!" })).StatusCode);
+        Assert.Equal(HttpStatusCode.OK, (await Post("login", new { Email = "reset@example.com", Password = "NewPass2!" })).StatusCode);
+    }
+
+    [Fact]
+    public async Task UpdateTermconditionStoresTheFlag()
+    {
+        AddCourseAdmin("terms@example.com", "Secret1!");
+        var client = factory.ClientWithRole("CourseAdmin");
+        var id = (await Json(await Post("login", new { Email = "terms@example.com", Password = "Secret1!" }))).GetProperty("course_admin_id").GetInt32();
+
+        await client.PutAsJsonAsync("api/CourseAdmin/update_termcondition", new { course_admin_id = id, termcondition = 1 });
+        var login = await Json(await Post("login", new { Email = "terms@example.com", Password = "Secret1!" }));
+        Assert.Equal(1, login.GetProperty("termcondition").GetInt32());
+    }
+}
