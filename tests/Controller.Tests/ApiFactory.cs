@@ -33,14 +33,14 @@ public class ApiFactory : WebApplicationFactory<Program>
         builder.UseSetting("Smtp:Port", Mail.Port.ToString());
     }
 
-    public void Sql(string sql, params (string, object)[] values)
+    public object? Sql(string sql, params (string, object)[] values)
     {
         using var connection = new NpgsqlConnection(ConnectionString);
         connection.Open();
         using var command = new NpgsqlCommand(sql, connection);
         foreach (var (name, value) in values)
             command.Parameters.AddWithValue(name, value);
-        command.ExecuteNonQuery();
+        return command.ExecuteScalar();
     }
 
     public HttpClient ClientWithRole(string role, string roleRefId = "1")

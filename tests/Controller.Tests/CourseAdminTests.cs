@@ -56,7 +56,7 @@ public class CourseAdminTests(ApiFactory factory)
         Assert.Contains("To: otp@example.com", mail);
         var code = Regex.Match(mail, @"\d{32}").Value;
 
-        var wrong = await Post("verify_otp", new { email = "otp@example.com", otp = "1" + code[1..] });
+        var wrong = await Post("verify_otp", new { email = "otp@example.com", otp = (code[0] == '1' ? "2" : "1") + code[1..] });
         Assert.Equal("OTP DO NOT MATCHED !", (await Json(wrong)).GetProperty("message").GetString());
         var right = await Post("verify_otp", new { email = "otp@example.com", otp = code });
         Assert.Equal("OTP Verified Successfully !", (await Json(right)).GetProperty("message").GetString());

@@ -5,7 +5,6 @@ using DataLayer.Models.Request.Courses;
 using DataLayer.Models.Request.Paging;
 using DataLayer.Models.Request.Tutorial;
 using DataLayer.Models.Response.Course;
-using DataLayer.Models.Response.Course_Admin;
 using DataLayer.Models.Response.CourseAdmin;
 using DataLayer.Models.Response.CourseAdmin.Dashboard;
 using DataLayer.Helpers;
@@ -439,7 +438,7 @@ namespace Controller.Controllers.Course
             {
                 var courses = await context.Coursemasters.ToListAsync();  // Fetch the list of courses
                 var Course_path = courses.First();
-                string baseFilePath = Course_path.CourseBanner; // Use the first course path
+                string baseFilePath = Path.Combine(_env.WebRootPath, "Admin", "Course");
                                                                 // Check if baseFilePath is null or empty
                 if (string.IsNullOrWhiteSpace(baseFilePath))
                 {
@@ -491,8 +490,8 @@ namespace Controller.Controllers.Course
                             if (existingFilePath.Length > 0)
                             {
                                 string htt = existingFilePath;
-                                var core = htt.Split("Admin\\");
-                                var image_Path = Path.Combine(Directory.GetCurrentDirectory() + @"\wwwroot\Admin\" + core[1]);
+                                var core = htt.Split(Path.DirectorySeparatorChar + "Admin" + Path.DirectorySeparatorChar);
+                                var image_Path = Path.Combine(_env.WebRootPath, "Admin", core[1]);
 
                                 // ✅ Delete file if exists
                                 if (image_Path != null && System.IO.File.Exists(image_Path))
@@ -525,8 +524,8 @@ namespace Controller.Controllers.Course
                             if (existingFilePath.Length > 0)
                             {
                                 string htt = existingFilePath;
-                                var core = htt.Split("Admin\\");
-                                var image_Path = Path.Combine(Directory.GetCurrentDirectory() + @"\wwwroot\Admin\" + core[1]);
+                                var core = htt.Split(Path.DirectorySeparatorChar + "Admin" + Path.DirectorySeparatorChar);
+                                var image_Path = Path.Combine(_env.WebRootPath, "Admin", core[1]);
 
                                 // ✅ Delete file if exists
                                 if (image_Path != null && System.IO.File.Exists(image_Path))
@@ -1370,8 +1369,8 @@ namespace Controller.Controllers.Course
                     if (existingFilePath.Length > 0)
                     {
                         string htt = existingFilePath;
-                        var core = htt.Split("Admin\\");
-                        var image_Path = Path.Combine(Directory.GetCurrentDirectory() + @"\wwwroot\Admin\" + core[1]);
+                        var core = htt.Split(Path.DirectorySeparatorChar + "Admin" + Path.DirectorySeparatorChar);
+                        var image_Path = Path.Combine(_env.WebRootPath, "Admin", core[1]);
 
                         // ✅ Delete file if exists
                         if (image_Path != null && System.IO.File.Exists(image_Path))
@@ -1410,7 +1409,7 @@ namespace Controller.Controllers.Course
                 });
             }
             var targetFilePath = $"CollegeIcon{Guid.NewGuid()}.{img_extension}";
-            var newPath = Path.Combine(Directory.GetCurrentDirectory() + @"\wwwroot\Admin\CourseAdmin\Logo\");
+            var newPath = Path.Combine(_env.WebRootPath, "Admin", "CourseAdmin", "Logo") + Path.DirectorySeparatorChar;
             Directory.CreateDirectory(Path.GetDirectoryName(newPath));
             var path_file = Path.Combine(newPath, targetFilePath);
             using var stream = new FileStream(path_file, FileMode.Create);

@@ -1,5 +1,7 @@
 using AppSettings.AppSetting;
+using DataLayer.Models.Master.Course_Admin;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
 
 namespace DataLayer.Models.Context
 {
@@ -14,6 +16,16 @@ namespace DataLayer.Models.Context
         public virtual DbSet<Apmincheckotpmaster> ApmincheckOtpmaster { get; set; }
         public virtual DbSet<ApmincheckPasswordreset> ApmincheckPasswordresets { get; set; }
         public virtual DbSet<UserLog> UserLogs { get; set; }
+        public virtual DbSet<Courseadmin> Courseadmins { get; set; }
+        public virtual DbSet<Coursemaster> Coursemasters { get; set; }
+        public virtual DbSet<Commmode> Commmodes { get; set; }
+        public virtual DbSet<Coursecategory> Coursecategories { get; set; }
+        public virtual DbSet<Coursetype> Coursetypes { get; set; }
+        public virtual DbSet<Pricingtype> Pricingtypes { get; set; }
+        public virtual DbSet<Module> Modules { get; set; }
+        public virtual DbSet<Topic> Topics { get; set; }
+        public virtual DbSet<Coursetopic> Coursetopics { get; set; }
+        public virtual DbSet<Companydetail> Companydetails { get; set; }
 
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
@@ -24,6 +36,34 @@ namespace DataLayer.Models.Context
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
             modelBuilder.Entity<Admin>().HasKey(e => e.Admid);
+            modelBuilder.Entity<Courseadmin>(entity =>
+            {
+                entity.ToTable("courseadmin").HasKey(e => e.Courseadminid);
+                entity.Property(e => e.Courseadminname).HasMaxLength(100);
+                entity.HasOne(e => e.Commitype).WithMany().HasForeignKey(e => e.CommModeId);
+            });
+            modelBuilder.Entity<Coursemaster>(entity =>
+            {
+                entity.ToTable("coursemaster");
+                entity.Property(e => e.Coursename).HasMaxLength(100);
+                entity.HasOne(e => e.Courseadmin).WithMany().HasForeignKey(e => e.Courseadminid);
+            });
+            modelBuilder.Entity<Mediafile>().HasKey(e => e.Fileid);
+
+            modelBuilder.Entity<Commmode>().HasData(
+                new Commmode { Id = 1, Name = "Email", Isdeleted = 0 },
+                new Commmode { Id = 2, Name = "SMS", Isdeleted = 0 },
+                new Commmode { Id = 3, Name = "WhatsApp", Isdeleted = 0 });
+            modelBuilder.Entity<Coursecategory>().HasData(
+                new Coursecategory { Id = 1, Name = "Driver training", Isdeleted = 0 },
+                new Coursecategory { Id = 2, Name = "Vehicle safety", Isdeleted = 0 },
+                new Coursecategory { Id = 3, Name = "Compliance", Isdeleted = 0 });
+            modelBuilder.Entity<Coursetype>().HasData(
+                new Coursetype { Id = 1, Name = "Online", Isdeleted = 0 },
+                new Coursetype { Id = 2, Name = "Classroom", Isdeleted = 0 });
+            modelBuilder.Entity<Pricingtype>().HasData(
+                new Pricingtype { Id = 1, Name = "Free", Isdeleted = 0 },
+                new Pricingtype { Id = 2, Name = "Paid", Isdeleted = 0 });
 
             OnModelCreatingPartial(modelBuilder);
 
@@ -32,9 +72,17 @@ namespace DataLayer.Models.Context
             {
                 entity.SetTableName(entity.GetTableName().ToLowerInvariant());
                 foreach (var property in entity.GetProperties())
+                {
                     property.SetColumnName(property.GetColumnName().ToLowerInvariant());
+                    // The code writes both DateTime.Now and DateTime.UtcNow; timestamptz takes UTC only.
+                    if (property.ClrType == typeof(DateTime) || property.ClrType == typeof(DateTime?))
+                        property.SetValueConverter(UtcConverter);
+                }
             }
         }
+
+        private static readonly ValueConverter<DateTime, DateTime> UtcConverter =
+            new(v => v.ToUniversalTime(), v => DateTime.SpecifyKind(v, DateTimeKind.Utc));
 
         partial void OnModelCreatingPartial(ModelBuilder modelBuilder);
     }

@@ -1,4 +1,8 @@
 namespace DataLayer.Models.Request.Tutorial
 {
-    public class Update_Status { }
+    public class Update_Status
+    {
+        public int id { get; set; }
+        public int status { get; set; }
+    }
 }

@@ -1,0 +1,37 @@
+namespace DataLayer.Models.Context
+{
+    public class Commmode
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public int? Isdeleted { get; set; }
+    }
+
+    public class Coursecategory
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public int? Isdeleted { get; set; }
+    }
+
+    public class Coursetype
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public int? Isdeleted { get; set; }
+    }
+
+    public class Pricingtype
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public int? Isdeleted { get; set; }
+    }
+
+    public class Companydetail
+    {
+        public int Id { get; set; }
+        public int? CourseadminId { get; set; }
+        public string Companyname { get; set; }
+    }
+}
