@@ -37,6 +37,7 @@ builder.Services.AddAuthorization(options =>
 });
 
 var app = builder.Build();
+AppConfig.WebRootPath = app.Environment.WebRootPath;
 
 using (var context = new gallenex_incheckContext1())
     context.Database.EnsureCreated();

@@ -9,6 +9,8 @@ namespace AppSettings.AppSetting
     {
         public static IConfiguration Configuration { get; set; }
 
+        public static string WebRootPath { get; set; }
+
         public static string ConnectionString => Configuration.GetConnectionString("DefaultConnection");
     }
 }

@@ -1,8 +1,4 @@
 using DataLayer.Data;
-using DataLayer.Models.Request.InspectionComponent;
-using DataLayer.Models.Request.Inspection;
-using DataLayer.Models.Response.InspectionComponent;
-using DataLayer.Models.Response.Inspection;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
 using System;

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using static System.Net.Mime.MediaTypeNames;
 using DataLayer.Models.Request.Paging;
-using DataLayer.Models.Request.Company_Profile;
 
 namespace Controller.Controllers.Tutorial_
 {

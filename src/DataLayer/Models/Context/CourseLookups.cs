@@ -33,5 +33,11 @@ namespace DataLayer.Models.Context
         public int Id { get; set; }
         public int? CourseadminId { get; set; }
         public string Companyname { get; set; }
+        public string Email { get; set; }
+        public string Phonenumber { get; set; }
+        public string Address { get; set; }
+        public int? Status { get; set; }
+        public int? Isdeleted { get; set; }
+        public DateTime? Createddate { get; set; }
     }
 }

@@ -26,6 +26,12 @@ namespace DataLayer.Models.Context
         public virtual DbSet<Topic> Topics { get; set; }
         public virtual DbSet<Coursetopic> Coursetopics { get; set; }
         public virtual DbSet<Companydetail> Companydetails { get; set; }
+        public virtual DbSet<DataLayer.Models.Master.Tutorial.tutorial> Tutorials { get; set; }
+        public virtual DbSet<Inspection> Inspections { get; set; }
+        public virtual DbSet<Apminspectionclassification> Apminspectionclassifications { get; set; }
+        public virtual DbSet<Apmincheckingcomponentremoved> Apmincheckingcomponentremoveds { get; set; }
+        public virtual DbSet<Classificationmodule> Classificationmodules { get; set; }
+        public virtual DbSet<Apminspectionclassificationcomponent> Apminspectionclassificationcomponents { get; set; }
 
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
@@ -49,6 +55,15 @@ namespace DataLayer.Models.Context
                 entity.HasOne(e => e.Courseadmin).WithMany().HasForeignKey(e => e.Courseadminid);
             });
             modelBuilder.Entity<Mediafile>().HasKey(e => e.Fileid);
+            modelBuilder.Entity<Classificationmodule>().HasKey(e => e.ClassificationmoduleId);
+
+            modelBuilder.Entity<Classificationmodule>().HasData(
+                new Classificationmodule { ClassificationmoduleId = 1, ModuleName = "Brakes", Representative = "Brake inspector" },
+                new Classificationmodule { ClassificationmoduleId = 2, ModuleName = "Lights" });
+            modelBuilder.Entity<Apminspectionclassificationcomponent>().HasData(
+                new Apminspectionclassificationcomponent { Id = 1, ClassificationmoduleId = 1, InspectioncompRefid = "BR-01", InspectioncompComp = "Service brake holds the loaded vehicle", Subcategory = "Service brake", InspectioncompMethod = "Road test", Inspectioncomptype = "Mandatory", BenchmarkStd = "Stops within 7 m from 30 km/h" },
+                new Apminspectionclassificationcomponent { Id = 2, ClassificationmoduleId = 1, InspectioncompRefid = "BR-02", InspectioncompComp = "Park brake holds on a grade", Subcategory = "Park brake", InspectioncompMethod = "Visual and test", Inspectioncomptype = "Mandatory", BenchmarkStd = "No movement on 12% grade" },
+                new Apminspectionclassificationcomponent { Id = 3, ClassificationmoduleId = 2, InspectioncompRefid = "LT-01", InspectioncompComp = "Headlamps work on high and low beam", Subcategory = "Headlamps", InspectioncompMethod = "Visual", Inspectioncomptype = "Mandatory", BenchmarkStd = "Both beams lit and aimed" });
 
             modelBuilder.Entity<Commmode>().HasData(
                 new Commmode { Id = 1, Name = "Email", Isdeleted = 0 },
