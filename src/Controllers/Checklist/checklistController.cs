@@ -3,18 +3,12 @@ using DataLayer.Models.CheckList;
 using DataLayer.Models.Request.Paging;
 using DataLayer.Models.Request.Checklist;
 using DataLayer.Models.Response.Checklist;
-using DataLayer.Models.Response.Child;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
-using DataLayer.Models.Response.webinspection;
 using DataLayer.Models.Child.Inspection;
-using DataLayer.Models.Request.Nhvr;
 using Nhvr_Pdf;
-using DataLayer.Models.Request.email;
-using DataLayer.Models.Request.User;
 using DataLayer.Models.Response.General;
 using System.Threading.Tasks;
-using DataLayer.Models.Child.User;
 
 namespace Controller.Controllers.Checklist
 {
@@ -139,7 +133,7 @@ namespace Controller.Controllers.Checklist
         public async Task<IActionResult> UpdateInspectionStatus([FromBody] Inspection_Start inspection_Start)
         {
 
-            return this.Ok(CheckList_Data_webinspections.UpdateInspectionStatus(inspection_Start.InspectionRefId, inspection_Start.InspectionId
+            return this.Ok(Checklist_Data_webinspections.UpdateInspectionStatus(inspection_Start.InspectionRefId, inspection_Start.InspectionId
 
                 ));
         }

@@ -2,10 +2,7 @@ using DataLayer.Models.CheckList;
 using DataLayer.Models.Request.Checklist;
 using DataLayer.Models.Request.Notification;
 using DataLayer.Models.Request.Repair;
-using DataLayer.Models.Response.Inspection;
-using DataLayer.Repository.Abstract;
 using DataLayer.Repository.Concreate;
-using DataLayer.Repository.Master.Abstract;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 

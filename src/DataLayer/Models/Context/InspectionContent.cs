@@ -6,6 +6,10 @@ namespace DataLayer.Models.Context
         public string InspectionRefid { get; set; }
         public string Capacity { get; set; }
         public int? InspectionClassificationId { get; set; }
+        public int? Status { get; set; }
+        public string Overallcomment { get; set; }
+        public string Servicemanageremail { get; set; }
+        public DateTime? Createddate { get; set; }
 
         public Apminspectionclassification InspectionClassification { get; set; }
         public ICollection<Apmincheckingcomponentremoved> Apmincheckingcomponentremoveds { get; set; } = new List<Apmincheckingcomponentremoved>();
@@ -43,5 +47,47 @@ namespace DataLayer.Models.Context
         public string InspectioncompMethod { get; set; }
         public string Inspectioncomptype { get; set; }
         public string BenchmarkStd { get; set; }
+    }
+
+    public class Checklistmaster
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+    }
+
+    public class Checklistitem
+    {
+        public int Id { get; set; }
+        public int ChecklistmasterId { get; set; }
+        public string Name { get; set; }
+    }
+
+    public class Checklistsubitem
+    {
+        public int Id { get; set; }
+        public int ChecklistitemId { get; set; }
+        public string Name { get; set; }
+    }
+
+    /// <summary>What an inspection recorded against one checklist subitem.</summary>
+    public class Inspectionsubitem
+    {
+        public int Id { get; set; }
+        public string InspectionRefid { get; set; }
+        public int ItemId { get; set; }
+        public int SubitemId { get; set; }
+        public int? Status { get; set; }
+        public string Comment { get; set; }
+        public float? Odometer { get; set; }
+        public string Mediapath { get; set; }
+    }
+
+    public class Breakdown
+    {
+        public int Id { get; set; }
+        public string InspectionRefid { get; set; }
+        public string Description { get; set; }
+        public string Location { get; set; }
+        public DateTime? Createddate { get; set; }
     }
 }

@@ -32,6 +32,11 @@ namespace DataLayer.Models.Context
         public virtual DbSet<Apmincheckingcomponentremoved> Apmincheckingcomponentremoveds { get; set; }
         public virtual DbSet<Classificationmodule> Classificationmodules { get; set; }
         public virtual DbSet<Apminspectionclassificationcomponent> Apminspectionclassificationcomponents { get; set; }
+        public virtual DbSet<Checklistmaster> Checklistmasters { get; set; }
+        public virtual DbSet<Checklistitem> Checklistitems { get; set; }
+        public virtual DbSet<Checklistsubitem> Checklistsubitems { get; set; }
+        public virtual DbSet<Inspectionsubitem> Inspectionsubitems { get; set; }
+        public virtual DbSet<Breakdown> Breakdowns { get; set; }
 
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
@@ -57,6 +62,16 @@ namespace DataLayer.Models.Context
             modelBuilder.Entity<Mediafile>().HasKey(e => e.Fileid);
             modelBuilder.Entity<Classificationmodule>().HasKey(e => e.ClassificationmoduleId);
 
+            modelBuilder.Entity<Checklistmaster>().HasData(
+                new Checklistmaster { Id = 1, Name = "Cabin" },
+                new Checklistmaster { Id = 2, Name = "Running gear" });
+            modelBuilder.Entity<Checklistitem>().HasData(
+                new Checklistitem { Id = 1, ChecklistmasterId = 1, Name = "Instruments" },
+                new Checklistitem { Id = 2, ChecklistmasterId = 2, Name = "Tyres" });
+            modelBuilder.Entity<Checklistsubitem>().HasData(
+                new Checklistsubitem { Id = 1, ChecklistitemId = 1, Name = "Odometer reads" },
+                new Checklistsubitem { Id = 2, ChecklistitemId = 1, Name = "Warning lamps off" },
+                new Checklistsubitem { Id = 3, ChecklistitemId = 2, Name = "Tread depth above 1.5 mm" });
             modelBuilder.Entity<Classificationmodule>().HasData(
                 new Classificationmodule { ClassificationmoduleId = 1, ModuleName = "Brakes", Representative = "Brake inspector" },
                 new Classificationmodule { ClassificationmoduleId = 2, ModuleName = "Lights" });
