@@ -9,7 +9,7 @@ using DataLayer.Models.Child.Project;
 using DataLayer.Models.Child.User;
 using DataLayer.Models.Request.Super_admin;
 using DataLayer.Models.Response.Child;
-using DataLayer.Models.Response.General;
+using DataLayer.Models.ViewModel;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using System.Security.Claims;

@@ -7,7 +7,6 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using DataLayer.Models.Child.Inspection;
 using Nhvr_Pdf;
-using DataLayer.Models.Response.General;
 using System.Threading.Tasks;
 
 namespace Controller.Controllers.Checklist

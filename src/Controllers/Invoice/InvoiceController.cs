@@ -1,13 +1,9 @@
 using DataLayer.Models.Child.Invoice;
 using DataLayer.Models.Entities.Invoice;
-using DataLayer.Models.Entities.Task_Management;
 using DataLayer.Models.Master.Course_Admin;
 using DataLayer.Models.Request.Invoices;
 using DataLayer.Models.Request.Paging;
-using DataLayer.Models.Response.Invoices;
-using DataLayer.Repository.Abstract;
 using DataLayer.Repository.Concreate;
-using DataLayer.Repository.Master.Abstract;
 using DataLayer.Sender;
 using Microsoft.AspNetCore.Mvc;
 using System;

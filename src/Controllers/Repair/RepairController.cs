@@ -6,17 +6,11 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
 using DataLayer;
 using DataLayer.Models.Request.Tutorial;
-using DataLayer.Models.Response.Announcement;
-using Controller.Controllers.FCM;
 using DataLayer.Models.Request.Paging;
 using DataLayer.Models.Request.Repair;
 using BusinessRepository.Repair;
 using DataLayer.Models.ViewModel;
-using SigninDetails.General_Support.Emailsend;
-using DataLayer.Hub;
 using Microsoft.AspNetCore.SignalR;
-using DataLayer.Service;
-using DataLayer.Models.Child.Repair;
 using DataLayer.Models.Response.Repair;
 
 namespace Controller.Controllers.Repair

@@ -1,8 +1,8 @@
-using AppSettings.AppSetting;
+using DataLayer.Helpers;
 using DataLayer.Models.CheckList;
 using DataLayer.Models.Request.Checklist;
 using DataLayer.Models.Response.Checklist;
-using DataLayer.Models.Response.General;
+using DataLayer.Models.ViewModel;
 
 namespace DataLayer.Data
 {
@@ -88,24 +88,14 @@ namespace DataLayer.Data
         {
             if (mediaFiles.media == null)
                 return;
-            var relativePath = Path.Combine("Admin", "Checklist", $"{mediaFiles.InspectionRefId}_{Guid.NewGuid()}{Path.GetExtension(mediaFiles.media.FileName)}");
-            var fullPath = Path.Combine(AppConfig.WebRootPath, relativePath);
-            Directory.CreateDirectory(Path.GetDirectoryName(fullPath));
-            using (var stream = new FileStream(fullPath, FileMode.Create))
-                mediaFiles.media.CopyTo(stream);
+            var relativePath = WebRootFiles.SaveAsync(mediaFiles.media, "Checklist", mediaFiles.InspectionRefId + "_").GetAwaiter().GetResult();
 
             using var context = new gallenex_incheckContext1();
             var record = Record(context, mediaFiles.InspectionRefId, mediaFiles.itemId, mediaFiles.subitemId);
-            DeleteFile(record.Mediapath);
+            WebRootFiles.Delete(record.Mediapath);
             record.Mediapath = relativePath;
             record.Status ??= state;
             context.SaveChanges();
-        }
-
-        private static void DeleteFile(string relativePath)
-        {
-            if (!string.IsNullOrEmpty(relativePath))
-                File.Delete(Path.Combine(AppConfig.WebRootPath, relativePath));
         }
 
         public static GeneralExecutionResponse UpdateOverallComment(string inspectionRefId, string newComment)
@@ -126,7 +116,7 @@ namespace DataLayer.Data
                 s.InspectionRefid == inspRefId && s.ItemId == itemId && s.SubitemId == subItemId && s.Mediapath != null);
             if (record == null)
                 return new GeneralExecutionResponse { status = 0, Message = "No media found for this subitem." };
-            DeleteFile(record.Mediapath);
+            WebRootFiles.Delete(record.Mediapath);
             record.Mediapath = null;
             context.SaveChanges();
             return new GeneralExecutionResponse { status = 1, Message = "Media deleted successfully." };

@@ -1,7 +1,7 @@
 using DataLayer.Helpers;
 using DataLayer.Models.Child.Inspection;
 using DataLayer.Models.Request.Paging;
-using DataLayer.Models.Response.General;
+using DataLayer.Models.ViewModel;
 
 namespace DataLayer.Data
 {

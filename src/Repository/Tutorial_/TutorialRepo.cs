@@ -1,9 +1,7 @@
-using AppSettings.AppSetting;
 using DataLayer.Helpers;
 using DataLayer.Models.Master.Tutorial;
 using DataLayer.Models.Request.Paging;
 using DataLayer.Models.Request.Tutorial;
-using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
 
 namespace Repository.Tutorial_
@@ -16,16 +14,6 @@ namespace Repository.Tutorial_
         private static IQueryable<tutorial> Live(gallenex_incheckContext1 context) =>
             context.Tutorials.Where(t => t.Isdeleted != 1).OrderByDescending(t => t.Id);
 
-        private static async Task<string> SaveImage(IFormFile image)
-        {
-            var relativePath = Path.Combine("Admin", "Tutorial", $"tutorial{Guid.NewGuid()}{Path.GetExtension(image.FileName)}");
-            var fullPath = Path.Combine(AppConfig.WebRootPath, relativePath);
-            Directory.CreateDirectory(Path.GetDirectoryName(fullPath));
-            using var stream = new FileStream(fullPath, FileMode.Create);
-            await image.CopyToAsync(stream);
-            return relativePath;
-        }
-
         public static async Task<int> Createtutorialasync(Tutorial_Request request)
         {
             if (request.image == null)
@@ -35,7 +23,7 @@ namespace Repository.Tutorial_
             {
                 Tutorialname = request.tutorial_name,
                 Description = request.description,
-                Imagepath = await SaveImage(request.image),
+                Imagepath = await WebRootFiles.SaveAsync(request.image, "Tutorial", "tutorial"),
                 Status = 1,
                 Isdeleted = 0,
                 Createddate = DateTime.UtcNow
@@ -67,8 +55,8 @@ namespace Repository.Tutorial_
             tutorial.Description = update.description;
             if (update.image != null)
             {
-                File.Delete(Path.Combine(AppConfig.WebRootPath, tutorial.Imagepath));
-                tutorial.Imagepath = await SaveImage(update.image);
+                WebRootFiles.Delete(tutorial.Imagepath);
+                tutorial.Imagepath = await WebRootFiles.SaveAsync(update.image, "Tutorial", "tutorial");
             }
             await context.SaveChangesAsync();
             return 1;

@@ -85,9 +85,50 @@ namespace DataLayer.Models.Context
     public class Breakdown
     {
         public int Id { get; set; }
+        public int? Tripid { get; set; }
         public string InspectionRefid { get; set; }
         public string Description { get; set; }
         public string Location { get; set; }
+        public DateTime? Createddate { get; set; }
+    }
+
+    public class Repair
+    {
+        public int Id { get; set; }
+        public int? Tripid { get; set; }
+        public int? Invoiceid { get; set; }
+        public string Servicename { get; set; }
+        public string Description { get; set; }
+        public string Status { get; set; }
+        public string Summary { get; set; }
+        public decimal? Cost { get; set; }
+        public int? Isdeleted { get; set; }
+        public DateTime? Createddate { get; set; }
+
+        public List<Repaircomponent> Components { get; set; } = new();
+    }
+
+    public class Repaircomponent
+    {
+        public int Id { get; set; }
+        public int RepairId { get; set; }
+        public string Componentname { get; set; }
+        public string Status { get; set; }
+    }
+
+    public class Repairlog
+    {
+        public int Id { get; set; }
+        public int RepairId { get; set; }
+        public string Action { get; set; }
+        public DateTime? Createddate { get; set; }
+    }
+
+    public class Announcement
+    {
+        public int Id { get; set; }
+        public int? Tripid { get; set; }
+        public string Message { get; set; }
         public DateTime? Createddate { get; set; }
     }
 }

@@ -37,6 +37,14 @@ namespace DataLayer.Models.Context
         public virtual DbSet<Checklistsubitem> Checklistsubitems { get; set; }
         public virtual DbSet<Inspectionsubitem> Inspectionsubitems { get; set; }
         public virtual DbSet<Breakdown> Breakdowns { get; set; }
+        public virtual DbSet<DataLayer.Models.Entities.Invoice.Invoicemaster> Invoices { get; set; }
+        public virtual DbSet<DataLayer.Models.Entities.Invoice.Invoicecomponent> Invoicecomponents { get; set; }
+        public virtual DbSet<DataLayer.Models.Entities.Invoice.Invoicelog> Invoicelogs { get; set; }
+        public virtual DbSet<DataLayer.Models.Entities.Invoice.Paymentkey> Paymentkeys { get; set; }
+        public virtual DbSet<Repair> Repairs { get; set; }
+        public virtual DbSet<Repaircomponent> Repaircomponents { get; set; }
+        public virtual DbSet<Repairlog> Repairlogs { get; set; }
+        public virtual DbSet<Announcement> Announcements { get; set; }
 
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
@@ -62,6 +70,8 @@ namespace DataLayer.Models.Context
             modelBuilder.Entity<Mediafile>().HasKey(e => e.Fileid);
             modelBuilder.Entity<Classificationmodule>().HasKey(e => e.ClassificationmoduleId);
 
+            modelBuilder.Entity<DataLayer.Models.Entities.Invoice.Paymentkey>().HasData(
+                new DataLayer.Models.Entities.Invoice.Paymentkey { Id = 1, Islive = 0 });
             modelBuilder.Entity<Checklistmaster>().HasData(
                 new Checklistmaster { Id = 1, Name = "Cabin" },
                 new Checklistmaster { Id = 2, Name = "Running gear" });

@@ -1,7 +1,7 @@
 using Dapper;
 using DataLayer.Data;
 using DataLayer.Models.Request.Repair;
-using DataLayer.Models.Response.General;
+using DataLayer.Models.ViewModel;
 
 namespace DataLayer.Repository.Concreate
 {

@@ -1,8 +1,10 @@
 using Dapper;
 using DataLayer.Data;
+using DataLayer.Helpers;
 using DataLayer.Models.CheckList;
 using DataLayer.Models.Request.Checklist;
-using DataLayer.Models.Response.General;
+using DataLayer.Models.Request.Invoices;
+using DataLayer.Models.ViewModel;
 
 namespace DataLayer.Repository.Concreate
 {
@@ -56,6 +58,27 @@ namespace DataLayer.Repository.Concreate
 
         public Task<GeneralExecutionResponse> DeleteChecklistMedia(Delete_Image delete_Image) =>
             Task.FromResult(CheckList_Data.DeleteMediaFiles(delete_Image.InspRefId, delete_Image.item_id, delete_Image.subItemId));
+
+        /// <summary>Changes the invoice's fields and, when a file comes, replaces its file; type names the change in the invoice log.</summary>
+        public async Task<GeneralExecutionResponse> UpdateInvoice(Invoice_Update invoice_Update, string type)
+        {
+            var oldPath = await _dbcon.Connection.QuerySingleOrDefaultAsync<(int id, string path)?>(
+                "SELECT id, filepath FROM invoices WHERE id = @invoice_id AND isdeleted = 0", new { invoice_Update.invoice_id });
+            if (oldPath == null)
+                return new GeneralExecutionResponse { status = 0, Message = "Invoice not found." };
+            var filePath = oldPath.Value.path;
+            if (invoice_Update.file != null)
+            {
+                WebRootFiles.Delete(filePath);
+                filePath = await WebRootFiles.SaveAsync(invoice_Update.file, "Invoice", "invoice");
+            }
+            await _dbcon.Connection.ExecuteAsync(
+                "UPDATE invoices SET userid = @user_id, invoiceno = @invoice_no, vendorname = @vendor_name, amount = @amount, " +
+                "invoicedate = @invoice_date, filepath = @filePath WHERE id = @invoice_id",
+                new { invoice_Update.user_id, invoice_Update.invoice_no, invoice_Update.vendor_name, invoice_Update.amount, invoice_Update.invoice_date, filePath, invoice_Update.invoice_id });
+            await new InvoiceApi_Repo(_dbcon).Log(invoice_Update.invoice_id, type);
+            return new GeneralExecutionResponse { status = 1, Message = "Invoice updated successfully.", Data = filePath };
+        }
     }
 
     public class InspectionStatus_Repo
@@ -72,6 +95,16 @@ namespace DataLayer.Repository.Concreate
             return rows == 0
                 ? new GeneralExecutionResponse { status = 0, Message = "Inspection not found." }
                 : new GeneralExecutionResponse { status = 1, Message = "Inspection started." };
+        }
+
+        /// <summary>Sets the inspection's status to the one given.</summary>
+        public async Task<GeneralExecutionResponse> UpdateInspectionStatuschecklist(Invoice_Status invoice_Status)
+        {
+            var rows = await _dbcon.Connection.ExecuteAsync("UPDATE inspections SET status = @status WHERE inspectionrefid = @refId",
+                new { invoice_Status.status, refId = invoice_Status.InspectionRefId });
+            return rows == 0
+                ? new GeneralExecutionResponse { status = 0, Message = "Inspection not found." }
+                : new GeneralExecutionResponse { status = 1, Message = "Inspection status updated." };
         }
     }
 }

@@ -2,7 +2,7 @@ using AppSettings.AppSetting;
 using Dapper;
 using DataLayer.Data;
 using DataLayer.Models.Request.Notification;
-using DataLayer.Models.Response.General;
+using DataLayer.Models.ViewModel;
 using DataLayer.Sender;
 
 namespace DataLayer.Repository.Concreate

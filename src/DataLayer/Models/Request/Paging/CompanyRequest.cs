@@ -12,4 +12,9 @@ namespace DataLayer.Models.Request.Paging
     {
         public int course_admin_id { get; set; }
     }
+
+    public class CompanyRequestservice : CompanyRequest
+    {
+        public string service_name { get; set; }
+    }
 }

@@ -1,4 +1,4 @@
-namespace DataLayer.Models.Response.General
+namespace DataLayer.Models.ViewModel
 {
     /// <summary>
     /// Outcome of a repository call: status 1 done, 0 refused or not found, -1 failed; Data holds what was read or made.
