@@ -1,14 +1,9 @@
 using AppSettings.AppSetting;
-using AppSettings.Middleware;
 using AppSettings.Token;
 using DataLayer;
 using DataLayer.Data;
-using DataLayer.Fireabse;
-using DataLayer.fireabse;
-using DataLayer.Models.Child.Project;
 using DataLayer.Models.Child.User;
 using DataLayer.Models.Request.Super_admin;
-using DataLayer.Models.Response.Child;
 using DataLayer.Models.ViewModel;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;

@@ -45,6 +45,10 @@ namespace DataLayer.Models.Context
         public virtual DbSet<Repaircomponent> Repaircomponents { get; set; }
         public virtual DbSet<Repairlog> Repairlogs { get; set; }
         public virtual DbSet<Announcement> Announcements { get; set; }
+        public virtual DbSet<DataLayer.Models.Master.User_Master.Caraiuser> Caraiusers { get; set; }
+        public virtual DbSet<DataLayer.Models.Master.Vehicle_Master.Vehicle_CreationCarai> Caraivehicles { get; set; }
+        public virtual DbSet<DataLayer.Models.Master.Company_Profile.Service_OpManager> Opservicemanagers { get; set; }
+        public virtual DbSet<Tripowndriver> Tripowndrivers { get; set; }
 
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
