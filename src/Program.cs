@@ -13,6 +13,7 @@ AppConfig.Configuration = builder.Configuration;
 builder.Services.AddControllers();
 builder.Services.AddSingleton<JwtTokenGenerator>();
 builder.Services.AddSingleton<IBackgroundJobManager, BackgroundJobManager>();
+builder.Services.AddScoped<BusinessRepository.Repository.Courses.SubscriberRepository>();
 builder.Services.AddQuartz(q =>
     q.AddJob<SendNewEmailLoginOtpDetailsJob>(j => j.WithIdentity(JobKeys.SendNewEmailLoginOtpDetails).StoreDurably()));
 builder.Services.AddQuartzHostedService();

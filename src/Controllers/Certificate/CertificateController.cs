@@ -1,5 +1,4 @@
 using DataLayer.Data;
-using DataLayer.Models.Response.Inspection;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 

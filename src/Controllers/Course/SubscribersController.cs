@@ -1,13 +1,9 @@
 using BusinessRepository.Repository.Courses;
-using BusinessRepository.Repository.Drivers;
 using DataLayer.Models;
 using DataLayer.Models.Request.Courses;
 using DataLayer.Models.Request.Subscriber;
 using DataLayer.Models.ViewModel.Drivers_List;
-using DataLayer.Models.ViewModel.Drivers_List.Driver_Registration;
 using DataLayer.Models.ViewModel.Drivers_List.Drivers;
-using DataLayer.Models.ViewModel.SubscriptionPlanFee;
-using Controller.Configurations;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Configuration;
@@ -15,11 +11,8 @@ using Microsoft.Extensions.DependencyInjection;
 using System.Threading.Tasks;
 using DataLayer.Models.OperatorRegistration.Request.MarketPlace;
 using DataLayer.Models.OperatorRegistration.Request.CompanyReg;
-using DataLayer.Models.ViewModel.Operator_plans;
 using System;
-using DataLayer.Models.request;
 using DataLayer.Models.Purchase;
-using BusinessRepository.Repository.Email_Template_Master;
 
 namespace Controller.Controllers.Course
 {

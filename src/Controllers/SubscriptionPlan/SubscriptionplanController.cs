@@ -15,7 +15,6 @@ using DataLayer.Models.ViewModel;
 using DataLayer.Models.Request.Tutorial;
 using BusinessRepository.Subscription_Plan;
 using DataLayer.Models.Response.Driver;
-using DataLayer.Models.Request.Driver;
 
 
 namespace Controller.Controllers.SubscriptionPlan

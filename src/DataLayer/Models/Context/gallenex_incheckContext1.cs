@@ -49,6 +49,9 @@ namespace DataLayer.Models.Context
         public virtual DbSet<DataLayer.Models.Master.Vehicle_Master.Vehicle_CreationCarai> Caraivehicles { get; set; }
         public virtual DbSet<DataLayer.Models.Master.Company_Profile.Service_OpManager> Opservicemanagers { get; set; }
         public virtual DbSet<Tripowndriver> Tripowndrivers { get; set; }
+        public virtual DbSet<Subscriptionplan> Subscriptionplans { get; set; }
+        public virtual DbSet<Plansubscription> Plansubscriptions { get; set; }
+        public virtual DbSet<Coursesubscriber> Coursesubscribers { get; set; }
 
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {

@@ -10,7 +10,10 @@ namespace DataLayer.Models.Request.Price
         public Dictionary<string, JsonElement> plan { get; set; }
     }
 
-    public class Price_GetId { }
+    public class Price_GetId
+    {
+        public int sub_id { get; set; }
+    }
 
     public class Update_Priceplan { }
 
