@@ -1,3 +1,4 @@
+using BusinessRepository.Subscription_Plan;
 using DataLayer.Models.Response.Driver;
 using Microsoft.EntityFrameworkCore;
 
@@ -9,7 +10,7 @@ namespace BusinessRepository.Price
         public async Task<SubscriptionAmountDifferenceResponse> GetSubscriptionAmountDifferencesAsync()
         {
             using var context = new gallenex_incheckContext1();
-            var plans = await context.Subscriptionplans.Where(p => p.Isdeleted == 0 && p.Status == 1).OrderBy(p => p.Amount).ThenBy(p => p.Id).ToListAsync();
+            var plans = await Subscription_PlanBL.Offered(context).ToListAsync();
             if (plans.Count == 0)
                 return new SubscriptionAmountDifferenceResponse();
             return new SubscriptionAmountDifferenceResponse
@@ -32,7 +33,7 @@ namespace BusinessRepository.Price
             using var context = new gallenex_incheckContext1();
             var now = DateTime.UtcNow;
             var held = await context.Plansubscriptions.Where(s => s.Userid == opdriver_id && s.Enddate > now).Select(s => s.Planid).ToListAsync();
-            var plans = await context.Subscriptionplans.Where(p => p.Isdeleted == 0 && p.Status == 1).OrderBy(p => p.Amount).ThenBy(p => p.Id).ToListAsync();
+            var plans = await Subscription_PlanBL.Offered(context).ToListAsync();
             return plans.Select(p => new DiscountedSubscriptionDetailsViewModels
             {
                 plan_id = p.Id,

@@ -17,10 +17,13 @@ namespace BusinessRepository.Subscription_Plan
         private static IQueryable<Subscriptionplan> Live(gallenex_incheckContext1 context) =>
             context.Subscriptionplans.Where(p => p.Isdeleted == 0).OrderBy(p => p.Amount).ThenBy(p => p.Id);
 
+        /// <summary>The plans on offer, cheapest first.</summary>
+        public static IQueryable<Subscriptionplan> Offered(gallenex_incheckContext1 context) => Live(context).Where(p => p.Status == 1);
+
         public async Task<GeneralExecutionResponse> GetpriceplanAsync()
         {
             using var context = new gallenex_incheckContext1();
-            return Done("Success", await Live(context).Where(p => p.Status == 1).ToListAsync());
+            return Done("Success", await Offered(context).ToListAsync());
         }
 
         public async Task<GeneralExecutionResponse> GetpriceplanallAsync()

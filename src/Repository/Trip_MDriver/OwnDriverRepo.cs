@@ -162,8 +162,7 @@ namespace Repository.Trip_MDriver
         public static async Task<CaraiUserServiceDetails> GettotaldriverAsync(Get_MobileUser user_)
         {
             using var context = new gallenex_incheckContext1();
-            var user = await LiveUser(context, user_.user_id);
-            return user == null ? null : await Details(context, user);
+            return await Details(context).FirstOrDefaultAsync(d => d.user_id == user_.user_id);
         }
 
         public static async Task<Service_OpManager> GetservicemanagerAsync(int user_id)
@@ -181,24 +180,23 @@ namespace Repository.Trip_MDriver
                 return null;
             user.Isdeleted = 1;
             await context.SaveChangesAsync();
-            var remaining = new List<CaraiUserServiceDetails>();
-            foreach (var other in await context.Caraiusers.Where(u => u.Isdeleted == 0).OrderBy(u => u.Id).ToListAsync())
-                remaining.Add(await Details(context, other));
-            return remaining;
+            return await Details(context).ToListAsync();
         }
 
-        private static async Task<CaraiUserServiceDetails> Details(gallenex_incheckContext1 context, Caraiuser user) => new()
-        {
-            user_id = user.Id,
-            name = user.Name,
-            email = user.Email,
-            phone_no = user.Phoneno,
-            user_type = user.Usertype,
-            licence_no = user.Licenceno,
-            profile_image = user.Profileimage,
-            total_trips = await context.Tripowndrivers.CountAsync(t => t.Userid == user.Id),
-            vehicles = await context.Caraivehicles.Where(v => v.Userid == user.Id).ToListAsync(),
-            service_manager = await context.Opservicemanagers.Where(m => m.Userid == user.Id).OrderByDescending(m => m.Id).FirstOrDefaultAsync()
-        };
+        /// <summary>The users not deleted, each with vehicles, newest service manager and number of trips, read in one query.</summary>
+        private static IQueryable<CaraiUserServiceDetails> Details(gallenex_incheckContext1 context) =>
+            context.Caraiusers.Where(u => u.Isdeleted == 0).OrderBy(u => u.Id).Select(user => new CaraiUserServiceDetails
+            {
+                user_id = user.Id,
+                name = user.Name,
+                email = user.Email,
+                phone_no = user.Phoneno,
+                user_type = user.Usertype,
+                licence_no = user.Licenceno,
+                profile_image = user.Profileimage,
+                total_trips = context.Tripowndrivers.Count(t => t.Userid == user.Id),
+                vehicles = context.Caraivehicles.Where(v => v.Userid == user.Id).OrderBy(v => v.Id).ToList(),
+                service_manager = context.Opservicemanagers.Where(m => m.Userid == user.Id).OrderByDescending(m => m.Id).FirstOrDefault()
+            });
     }
 }

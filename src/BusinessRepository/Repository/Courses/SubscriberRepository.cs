@@ -24,6 +24,15 @@ namespace BusinessRepository.Repository.Courses
 
         private static readonly string NotPaid = "Payment not completed.";
 
+        /// <summary>The refusal for an intent that is unknown or not paid; null once it is paid.</summary>
+        private static IActionResult UnpaidIntent(string paymentIntentId)
+        {
+            var intent = BillingStandIn.FindIntent(paymentIntentId);
+            if (intent == null)
+                return Refused("Payment intent not found.", 404);
+            return intent.Status == "succeeded" ? null : Refused(NotPaid);
+        }
+
         private static IQueryable<Subscriber_Details> Rows(gallenex_incheckContext1 context) =>
             from s in context.Coursesubscribers
             where s.Isdeleted == 0
@@ -107,12 +116,7 @@ namespace BusinessRepository.Repository.Courses
         /// <summary>Passes the commission on once the intent is paid.</summary>
         public async Task<IActionResult> TransferCommissionRepos(PaymentRequest transferRequest)
         {
-            var intent = BillingStandIn.FindIntent(transferRequest.payment_intent_id);
-            if (intent == null)
-                return Refused("Payment intent not found.", 404);
-            if (intent.Status != "succeeded")
-                return Refused(NotPaid);
-            return Done("Commission transferred.", BillingStandIn.CreateTransfer(transferRequest.amount));
+            return UnpaidIntent(transferRequest.payment_intent_id) ?? Done("Commission transferred.", BillingStandIn.CreateTransfer(transferRequest.amount));
         }
 
         public async Task<IActionResult> CreateCheckoutSessionReps(CheckoutSessionRequest request)
@@ -124,12 +128,7 @@ namespace BusinessRepository.Repository.Courses
         /// <summary>Stores the course subscription once the billing service reports the intent paid.</summary>
         public IActionResult ProcessPaymentWithIntentIdRep(Subscription_Intent_Request subscription_Intent_Request)
         {
-            var intent = BillingStandIn.FindIntent(subscription_Intent_Request.payment_intent_id);
-            if (intent == null)
-                return Refused("Payment intent not found.", 404);
-            if (intent.Status != "succeeded")
-                return Refused(NotPaid);
-            return SavePaymentRepos(subscription_Intent_Request).GetAwaiter().GetResult();
+            return UnpaidIntent(subscription_Intent_Request.payment_intent_id) ?? SavePaymentRepos(subscription_Intent_Request).GetAwaiter().GetResult();
         }
 
         public IActionResult SuccessRepos(string session_id)
