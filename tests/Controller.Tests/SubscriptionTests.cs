@@ -2,6 +2,7 @@ using System.Net;
 using System.Net.Http.Json;
 using System.Text;
 using System.Text.Json;
+using Stubs.Billing;
 
 namespace Controller.Tests;
 
@@ -20,6 +21,14 @@ public class SubscriptionTests(ApiFactory factory)
         (await Send(HttpMethod.Post, Plans + "create_subscriptionpriceplan", new { plan_name = name, amount, discount_percent = discount, duration_days = 30 })).GetProperty("data").GetInt32();
 
     private int User(string name) => (int)factory.Sql("INSERT INTO caraiusers (name, email, isdeleted) VALUES (@name, @name, 0) RETURNING id", ("name", name))!;
+
+    /// <summary>An intent that the test itself marks paid; the stand-in never does.</summary>
+    private static string PaidIntent()
+    {
+        var intent = BillingStandIn.CreateIntent(99, "aud");
+        intent.Status = "succeeded";
+        return intent.Id;
+    }
 
     private static IEnumerable<JsonElement> Having(JsonElement list, string property, int id) =>
         list.EnumerateArray().Where(e => e.GetProperty(property).GetInt32() == id);
@@ -46,7 +55,7 @@ public class SubscriptionTests(ApiFactory factory)
         var cheap = await CreatePlan("Cheap", 40, 10);
         var dear = await CreatePlan("Dear", 100);
         var driver = User("market-driver");
-        await Send(HttpMethod.Post, Subscribers + "save-payment_opregistration", new { user_id = driver, plan_id = cheap, amount = 36 });
+        await Send(HttpMethod.Post, Subscribers + "save-payment_opregistration", new { user_id = driver, plan_id = cheap, amount = 36, payment_intent_id = PaidIntent() });
 
         var market = await Send(HttpMethod.Get, Plans + $"GetmarketSubscription?opdriver_id={driver}");
         var held = Having(market, "plan_id", cheap).Single();
@@ -59,7 +68,7 @@ public class SubscriptionTests(ApiFactory factory)
 
         var operators = (await Send(HttpMethod.Get, Plans + "get_owneroperatordetails?page_size=1000")).GetProperty("data").GetProperty("items");
         Assert.Equal("opregistration", Having(operators, "user_id", driver).Single().GetProperty("subscriptions")[0].GetProperty("source").GetString());
-        var unknownPlan = await _client.PostAsJsonAsync(Subscribers + "save-payment_marketplace", new { user_id = driver, plan_id = 0 });
+        var unknownPlan = await _client.PostAsJsonAsync(Subscribers + "save-payment_marketplace", new { user_id = driver, plan_id = 0, payment_intent_id = PaidIntent() });
         Assert.Equal(HttpStatusCode.NotFound, unknownPlan.StatusCode);
     }
 
@@ -69,7 +78,7 @@ public class SubscriptionTests(ApiFactory factory)
         var user = User("subscriber");
         var admin = (int)factory.Sql("INSERT INTO courseadmin (courseadminname) VALUES ('Academy') RETURNING courseadminid")!;
         var course = (int)factory.Sql("INSERT INTO coursemaster (courseadminid, coursename) VALUES (@a, 'Load Restraint') RETURNING id", ("a", admin))!;
-        var id = (await Send(HttpMethod.Post, Subscribers + "save-payment", new { user_id = user, course_admin_id = admin, course_id = 0, amount = 99, domain_id = "web" })).GetProperty("data").GetInt32();
+        var id = (await Send(HttpMethod.Post, Subscribers + "save-payment", new { user_id = user, course_admin_id = admin, course_id = 0, amount = 99, domain_id = "web", payment_intent_id = PaidIntent() })).GetProperty("data").GetInt32();
 
         var form = new MultipartFormDataContent { { new StringContent(user.ToString()), "userid" }, { new StringContent(admin.ToString()), "course_admin_id" }, { new StringContent(course.ToString()), "course_id" } };
         Assert.Equal(HttpStatusCode.OK, (await _client.PutAsync(Subscribers + "update_subscriber", form)).StatusCode);
@@ -89,7 +98,7 @@ public class SubscriptionTests(ApiFactory factory)
     }
 
     [Fact]
-    public async Task NothingIsPaidSoTransferProcessAndSuccessAreRefused()
+    public async Task NothingIsPaidSoTransferProcessSaveAndSuccessAreRefused()
     {
         Assert.Equal(HttpStatusCode.OK, (await factory.CreateClient().GetAsync(Subscribers + "setup-payment-intent")).StatusCode);
         var intent = (await Send(HttpMethod.Post, Subscribers + "create-payment-intent-no-commission", new { amount = 50 })).GetProperty("data");
@@ -101,11 +110,18 @@ public class SubscriptionTests(ApiFactory factory)
         {
             await _client.PostAsJsonAsync(Subscribers + "transfer-commission", new { payment_intent_id = intentId, amount = 5 }),
             await _client.PostAsJsonAsync(Subscribers + "ProcessPaymentIntentId", new { payment_intent_id = intentId, user_id = 1 }),
+            await _client.PostAsJsonAsync(Subscribers + "save-payment", new { payment_intent_id = intentId, user_id = 1 }),
+            await _client.PostAsJsonAsync(Subscribers + "save-payment_companyreg", new { payment_intent_id = intentId, user_id = 1, plan_id = 1 }),
             await _client.GetAsync(Subscribers + $"success?session_id={session}")
         })
         {
             Assert.Equal(HttpStatusCode.BadRequest, refused.StatusCode);
             Assert.Equal("Payment not completed.", (await refused.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("message").GetString());
         }
+        Assert.Equal(0L, factory.Sql("SELECT count(*) FROM coursesubscribers WHERE paymentintentid = @i", ("i", intentId)));
+        Assert.Equal(0L, factory.Sql("SELECT count(*) FROM plansubscriptions WHERE paymentintentid = @i", ("i", intentId)));
+        var unknown = await _client.PostAsJsonAsync(Subscribers + "save-payment_marketplacefleet", new { payment_intent_id = "pi_manual1", user_id = 1, plan_id = 1 });
+        Assert.Equal(HttpStatusCode.NotFound, unknown.StatusCode);
+        Assert.Equal("Payment intent not found.", (await unknown.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("message").GetString());
     }
 }

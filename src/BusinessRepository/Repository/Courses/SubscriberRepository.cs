@@ -13,7 +13,7 @@ namespace BusinessRepository.Repository.Courses
 {
     /// <summary>
     /// Course subscribers and plan subscriptions, and card payments through the billing service:
-    /// a subscription is stored when a payment is saved, or when the billing service reports the intent paid.
+    /// a subscription is stored only for an intent that the billing service reports paid.
     /// </summary>
     public class SubscriberRepository
     {
@@ -128,7 +128,7 @@ namespace BusinessRepository.Repository.Courses
         /// <summary>Stores the course subscription once the billing service reports the intent paid.</summary>
         public IActionResult ProcessPaymentWithIntentIdRep(Subscription_Intent_Request subscription_Intent_Request)
         {
-            return UnpaidIntent(subscription_Intent_Request.payment_intent_id) ?? SavePaymentRepos(subscription_Intent_Request).GetAwaiter().GetResult();
+            return SavePaymentRepos(subscription_Intent_Request).GetAwaiter().GetResult();
         }
 
         public IActionResult SuccessRepos(string session_id)
@@ -141,6 +141,8 @@ namespace BusinessRepository.Repository.Courses
 
         public async Task<IActionResult> SavePaymentRepos(PaymentCompleteRequest paymentCompleteRequest)
         {
+            if (UnpaidIntent(paymentCompleteRequest.payment_intent_id) is IActionResult refused)
+                return refused;
             using var context = new gallenex_incheckContext1();
             var subscriber = new Coursesubscriber
             {
@@ -166,9 +168,11 @@ namespace BusinessRepository.Repository.Courses
 
         public Task<IActionResult> SavePaymentmarketfleetRepos(Subscription_Requestmarketfleet subscription_Request) => SavePlan(subscription_Request, "marketplacefleet");
 
-        /// <summary>Stores the plan subscription, running from now for the plan's number of days.</summary>
+        /// <summary>Stores the plan subscription of a paid intent, running from now for the plan's number of days.</summary>
         private static async Task<IActionResult> SavePlan(Subscription_Request request, string source)
         {
+            if (UnpaidIntent(request.payment_intent_id) is IActionResult refused)
+                return refused;
             using var context = new gallenex_incheckContext1();
             var plan = await context.Subscriptionplans.FirstOrDefaultAsync(p => p.Id == request.plan_id && p.Isdeleted == 0);
             if (plan == null)
