@@ -63,24 +63,19 @@ public class CourseAdminTests(ApiFactory factory)
     }
 
     [Fact]
-    public async Task ForgotPasswordAnswersOnlyForAKnownEmail()
-    {
-        AddCourseAdmin("forgot@example.com", "Secret1!");
-        Assert.Equal(HttpStatusCode.OK, (await Post("forgot_password", new { email = "forgot@example.com" })).StatusCode);
-        Assert.Equal(HttpStatusCode.Unauthorized, (await Post("forgot_password", new { email = "nobody@example.com" })).StatusCode);
-    }
-
-    [Fact]
-    public async Task ResetPasswordReplacesThePasswordOnce()
+    public async Task TheMailedResetRequestReplacesThePasswordOnce()
     {
         AddCourseAdmin("reset@example.com", "Secret1!");
-        factory.Sql("INSERT INTO apmincheckpasswordresets (email, requestid, usedstatus, requestedtimestamp) VALUES ('reset@example.com', 'r1', 0, now())");
-        var reset = new { email = "reset@example.com", request_id = "r1", password = "NewPass2!" };
+        Assert.Equal(HttpStatusCode.OK, (await Post("forgot_password", new { email = "reset@example.com" })).StatusCode);
+        var mail = (await factory.Mail.NextMessage()).Replace("=\r\n", "");
+        Assert.Contains("To: reset@example.com", mail);
+        var reset = new { email = "reset@example.com", request_id = Regex.Match(mail, "[0-9a-f]{32}").Value, password = "NewPass2!" };
 
         Assert.Equal(HttpStatusCode.OK, (await Post("reset_password", reset)).StatusCode);
         Assert.Equal(HttpStatusCode.BadRequest, (await Post("reset_password", reset)).StatusCode);
         Assert.Equal(HttpStatusCode.Unauthorized, (await Post("login", new { Email = "reset@example.com", Password = "Secret1!" })).StatusCode);
         Assert.Equal(HttpStatusCode.OK, (await Post("login", new { Email = "reset@example.com", Password = "NewPass2!" })).StatusCode);
+        Assert.Equal(HttpStatusCode.Unauthorized, (await Post("forgot_password", new { email = "nobody@example.com" })).StatusCode);
     }
 
     [Fact]
