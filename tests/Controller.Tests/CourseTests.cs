@@ -151,7 +151,8 @@ public class CourseTests(ApiFactory factory)
         var courseId = await CreateCourse(adminId, "Loads");
         factory.Sql("INSERT INTO modules (courseid, modulename, isdeleted) VALUES (@c, 'M', 0);" +
                     "INSERT INTO topics (moduleid, topicname, isdeleted) SELECT id, t, 0 FROM modules, (VALUES ('T1'), ('T2')) v(t) WHERE courseid = @c;" +
-                    "INSERT INTO coursetopics (topicid, topicname, isdeleted) SELECT id, 'CT', 0 FROM topics WHERE topicname = 'T1' AND moduleid IN (SELECT id FROM modules WHERE courseid = @c)",
+                    "INSERT INTO coursetopics (topicid, topicname, isdeleted) SELECT id, 'CT', 0 FROM topics WHERE topicname = 'T1' AND moduleid IN (SELECT id FROM modules WHERE courseid = @c);" +
+                    "INSERT INTO mediafiles (coursetopicid, filetype, filepath) SELECT id, 'pdf', 'loads.pdf' FROM coursetopics WHERE topicid IN (SELECT id FROM topics WHERE moduleid IN (SELECT id FROM modules WHERE courseid = @c))",
             ("c", courseId));
 
         var counts = await _client.GetFromJsonAsync<JsonElement>($"api/Course/get_coursecount?courseadmin_id={courseId}");
@@ -160,5 +161,7 @@ public class CourseTests(ApiFactory factory)
         var dashboard = await _client.GetFromJsonAsync<JsonElement>($"api/Course/get_course_admin_dashboard?courseadmin_id={adminId}");
         var module = dashboard.GetProperty("modules").EnumerateArray().Single();
         Assert.Equal(2, module.GetProperty("topics").GetArrayLength());
+        Assert.Equal("loads.pdf", module.GetProperty("topics").EnumerateArray().SelectMany(t => t.GetProperty("course_topics").EnumerateArray())
+            .Single().GetProperty("media_files").EnumerateArray().Single().GetProperty("file_path").GetString());
     }
 }

@@ -74,7 +74,8 @@ namespace DataLayer.Models.Context
                 entity.Property(e => e.Coursename).HasMaxLength(100);
                 entity.HasOne(e => e.Courseadmin).WithMany().HasForeignKey(e => e.Courseadminid);
             });
-            modelBuilder.Entity<Mediafile>().HasKey(e => e.Fileid);
+            modelBuilder.Entity<Mediafile>().ToTable("mediafiles").HasKey(e => e.Fileid);
+            modelBuilder.Entity<Coursetopic>().Navigation(c => c.Mediafiles).AutoInclude();
             modelBuilder.Entity<Classificationmodule>().HasKey(e => e.ClassificationmoduleId);
 
             modelBuilder.Entity<DataLayer.Models.Entities.Invoice.Paymentkey>().HasData(
