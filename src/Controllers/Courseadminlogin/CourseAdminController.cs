@@ -329,10 +329,7 @@ namespace Controller.Controllers.Courseadminlogin
                 if (otpPreferences == null)
                     return BadRequest(new { message = "OTP preferences not found" });
 
-                var requestId = Guid.NewGuid().ToString("N");
-                context.ApmincheckPasswordresets.Add(new ApmincheckPasswordreset { Email = user.Email, Requestid = requestId, Requestedtimestamp = DateTime.UtcNow });
-                await context.SaveChangesAsync();
-                await DataLayer.Sender.EmailSender.SendAsync(user.Email, "Reset password", $"Dear {user.Admname},\n\nYour reset password request id is {requestId}. It is valid for 4 hours.");
+                await Carai_UserData.SendPasswordReset(context, user.Email, user.Admname);
                 TryLogToWatchDog("INFO", $"ForgotPassword requested for email {request.email}");
                 return Ok(new
                 {

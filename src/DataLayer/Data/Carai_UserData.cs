@@ -92,11 +92,17 @@ namespace DataLayer.Data
             var user = FindUser(context, request.email);
             if (user == null)
                 return Answer(0, "Email Id not found !");
-            var requestId = Guid.NewGuid().ToString("N");
-            context.ApmincheckPasswordresets.Add(new ApmincheckPasswordreset { Email = user.Email, Requestid = requestId, Requestedtimestamp = DateTime.UtcNow });
-            context.SaveChanges();
-            EmailSender.SendAsync(user.Email, "Reset password", $"Dear {user.Name},\n\nYour reset password request id is {requestId}. It is valid for 4 hours.").GetAwaiter().GetResult();
+            SendPasswordReset(context, user.Email, user.Name).GetAwaiter().GetResult();
             return Answer(1, "Reset password link has been sent to registered  Email id !", user.Email);
+        }
+
+        /// <summary>Stores a password-reset request for the email and mails its id; reset_password takes it for 4 hours.</summary>
+        public static async Task SendPasswordReset(gallenex_incheckContext1 context, string email, string name)
+        {
+            var requestId = Guid.NewGuid().ToString("N");
+            context.ApmincheckPasswordresets.Add(new ApmincheckPasswordreset { Email = email, Requestid = requestId, Requestedtimestamp = DateTime.UtcNow });
+            await context.SaveChangesAsync();
+            await EmailSender.SendAsync(email, "Reset password", $"Dear {name},\n\nYour reset password request id is {requestId}. It is valid for 4 hours.");
         }
 
         public GeneralExecutionResponse Carai_ResetPassword(resetpasswordrequest request)
