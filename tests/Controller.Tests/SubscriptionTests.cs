@@ -88,10 +88,13 @@ public class SubscriptionTests(ApiFactory factory)
         Assert.Equal(course, (await Send(HttpMethod.Get, Subscribers + $"subscribercourse_byid?courseAdminId={admin}&userId={user}")).GetProperty("data")[0].GetProperty("id").GetInt32());
         Assert.Empty((await Send(HttpMethod.Get, Subscribers + $"get_driver_subscriptions?userId={user}&domainId=app")).GetProperty("data").EnumerateArray());
 
-        var certificate = await _client.GetByteArrayAsync($"api/Certificate/GenerateCertificate?userId={user}&courseAdminId={admin}");
+        var certificateRoute = $"api/Certificate/GenerateCertificate?userId={user}&courseAdminId={admin}";
+        var certificate = await factory.ClientWithRole("Driver", user.ToString()).GetByteArrayAsync(certificateRoute);
         Assert.StartsWith("%PDF", Encoding.Latin1.GetString(certificate));
         Assert.Contains("(subscriber) Tj", Encoding.Latin1.GetString(certificate));
-        Assert.Equal(HttpStatusCode.InternalServerError, (await _client.GetAsync($"api/Certificate/GenerateCertificate?userId=0&courseAdminId={admin}")).StatusCode);
+        Assert.Equal(HttpStatusCode.Unauthorized, (await factory.CreateClient().GetAsync(certificateRoute)).StatusCode);
+        Assert.Equal(HttpStatusCode.Forbidden, (await factory.ClientWithRole("Driver", (user + 1).ToString()).GetAsync(certificateRoute)).StatusCode);
+        Assert.Equal(HttpStatusCode.InternalServerError, (await factory.ClientWithRole("CourseAdmin").GetAsync($"api/Certificate/GenerateCertificate?userId=0&courseAdminId={admin}")).StatusCode);
 
         Assert.Equal(HttpStatusCode.OK, (await _client.DeleteAsync(Subscribers + $"delete_course_subscriber?id={id}&deleted_by=1")).StatusCode);
         Assert.Equal(HttpStatusCode.NotFound, (await _client.DeleteAsync(Subscribers + $"delete_course_subscriber?id={id}&deleted_by=1")).StatusCode);

@@ -1,6 +1,7 @@
 using DataLayer.Data;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
+using System.Security.Claims;
 
 namespace Controller.Controllers.Certificate
 {
@@ -8,11 +9,12 @@ namespace Controller.Controllers.Certificate
     [ApiController]
     public class CertificateController : ControllerBase
     {
-        // Create a certificate
-        [AllowAnonymous]
+        // Create a certificate: for the signed-in user's own courses, or by a course admin
         [HttpGet("GenerateCertificate")]
         public async Task<IActionResult> GenerateCertificate(int userId, int courseAdminId)
         {
+            if (!User.IsInRole("CourseAdmin") && User.FindFirst(ClaimTypes.NameIdentifier)?.Value != userId.ToString())
+                return Forbid();
             return new FileContentResult(new CertificateHelperData().GenerateCertificate_Admin(userId, courseAdminId), "application/pdf");
         }
 
