@@ -1,3 +1,4 @@
+using System.IdentityModel.Tokens.Jwt;
 using System.Net;
 using System.Net.Http.Headers;
 using System.Net.Http.Json;
@@ -29,6 +30,8 @@ public class CourseAdminTests(ApiFactory factory)
     {
         AddCourseAdmin("login@example.com", "Secret1!");
         var login = await Json(await Post("login", new { Email = "LOGIN@example.com", Password = "Secret1!" }));
+        var expiresAtUtc = new JwtSecurityTokenHandler().ReadJwtToken(login.GetProperty("access_token").GetString()).ValidTo;
+        Assert.Equal(expiresAtUtc.AddHours(5.5).ToString("yyyy-MM-dd HH:mm:ss"), login.GetProperty("expires_at_ist").GetString());
 
         var request = new HttpRequestMessage(HttpMethod.Put, "api/CourseAdmin/update_termcondition")
         {
@@ -60,6 +63,11 @@ public class CourseAdminTests(ApiFactory factory)
         Assert.Equal("OTP DO NOT MATCHED !", (await Json(wrong)).GetProperty("message").GetString());
         var right = await Post("verify_otp", new { email = "otp@example.com", otp = code });
         Assert.Equal("OTP Verified Successfully !", (await Json(right)).GetProperty("message").GetString());
+
+        // One more code may be asked for; a third within half an hour waits.
+        Assert.Equal(0, (await Json(await Post("request_otp", new { Email = "otp@example.com" }))).GetProperty("wait_time").GetInt32());
+        await factory.Mail.NextMessage();
+        Assert.True((await Json(await Post("request_otp", new { Email = "otp@example.com" }))).GetProperty("wait_time").GetInt32() > 0);
     }
 
     [Fact]

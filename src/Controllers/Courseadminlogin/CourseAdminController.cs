@@ -50,7 +50,7 @@ namespace Controller.Controllers.Courseadminlogin
                     roleRefId: user.Admid.ToString()
                 );
 
-                DateTime expiresInIst = jwtResult.ExpiresAtUtc;
+                DateTime expiresInIst = TimeZoneInfo.ConvertTimeFromUtc(jwtResult.ExpiresAtUtc, TimeZoneInfo.FindSystemTimeZoneById("Asia/Kolkata"));
 
                 // Termcondition flags
                 var isfirstlogin = user.Isfirstlogin ?? 0;   // 0 = first login not done
@@ -161,7 +161,7 @@ namespace Controller.Controllers.Courseadminlogin
                     Otptimestamp = DateTime.UtcNow,
                     Isverified = 0,
                     Otpemail = user.Email,
-                    Retried = 0
+                    Retried = recentOtp?.Retried ?? 0
                 };
                 context.ApmincheckOtpmaster.Add(newOtp);
                 await context.SaveChangesAsync();
@@ -255,6 +255,20 @@ namespace Controller.Controllers.Courseadminlogin
 
                 if (otpRecord.Otp == request.otp)
                 {
+                    if (otpRecord.Isverified is 0)
+                    {
+                        var logobj = new UserLog
+                        {
+                            AppUserId = user.Admid,
+                            Logintime = DateTime.UtcNow,
+                            Logintype = "coursadmin",
+                            Loginstatus = "success",
+                            Loginipaddress = HttpContext.Connection.RemoteIpAddress?.ToString()
+                        };
+                        TryLogToWatchDog("INFO", $"OTP success login for CourseAdmin {user.Admid}");
+                        context.UserLogs.Update(logobj);
+                        context.SaveChanges();
+                    }
                     if (otpRecord.Otptimestamp.HasValue && (DateTime.UtcNow - otpRecord.Otptimestamp.Value).TotalSeconds <= 120)
                     {
                         otpRecord.Isverified = 1;
@@ -267,20 +281,6 @@ namespace Controller.Controllers.Courseadminlogin
                             user_id = user.Admid,
                             message = "OTP Verified Successfully !"
                         });
-                    }
-                    if (otpRecord.Isverified is 0)
-                    {
-                        var logobj = new UserLog
-                        {
-                            AppUserId = user.Admid,
-                            Logintime = DateTime.UtcNow,
-                            Logintype = "coursadmin",
-                            Loginstatus = "success",
-                            Loginipaddress = DateTime.Now.ToString()
-                        };
-                        TryLogToWatchDog("INFO", $"OTP success login for CourseAdmin {user.Admid}");
-                        context.UserLogs.Update(logobj);
-                        context.SaveChanges();
                     }
 
                     return Ok(new
@@ -353,7 +353,7 @@ namespace Controller.Controllers.Courseadminlogin
             {
                 using var context = new gallenex_incheckContext1();
 
-                if (string.IsNullOrWhiteSpace(request.email) || string.IsNullOrWhiteSpace(request.request_id))
+                if (string.IsNullOrWhiteSpace(request.email) || string.IsNullOrWhiteSpace(request.request_id) || string.IsNullOrWhiteSpace(request.password))
                     return BadRequest(new { message = "Invalid request." });
 
                 var resetRequest = await context.ApmincheckPasswordresets
