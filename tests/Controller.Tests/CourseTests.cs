@@ -17,9 +17,9 @@ public class CourseTests(ApiFactory factory)
         return form;
     }
 
-    private static MultipartFormDataContent WithFile(MultipartFormDataContent form, string name)
+    private static MultipartFormDataContent WithFile(MultipartFormDataContent form, string name, string fileName = "picture.jpg")
     {
-        form.Add(new ByteArrayContent([1, 2, 3]), name, "picture.jpg");
+        form.Add(new ByteArrayContent([1, 2, 3]), name, fileName);
         return form;
     }
 
@@ -126,11 +126,14 @@ public class CourseTests(ApiFactory factory)
     {
         var id = await CreateCourseAdmin("Logofield");
         string Logo() => (string)factory.Sql("SELECT logo FROM courseadmin WHERE courseadminid = @id", ("id", id))!;
-        HttpContent Update() => WithFile(Form(("course_admin_id", id.ToString()), ("courseadmin_name", "Logofield"),
-            ("email", "Logo@Example.com"), ("BillingUsername", "bill")), "logo");
+        HttpContent Update(string fileName = "picture.jpg") => WithFile(Form(("course_admin_id", id.ToString()), ("courseadmin_name", "Logofield"),
+            ("email", "Logo@Example.com"), ("BillingUsername", "bill")), "logo", fileName);
 
         Assert.Equal(HttpStatusCode.OK, (await _client.PutAsync("api/Course/courseadmin_update", Update())).StatusCode);
         var old = Logo();
+        Assert.Equal(HttpStatusCode.BadRequest, (await _client.PutAsync("api/Course/courseadmin_update", Update("picture.txt"))).StatusCode);
+        Assert.Equal(old, Logo());
+        Assert.True(File.Exists(old));
         await _client.PutAsync("api/Course/courseadmin_update", Update());
         Assert.False(File.Exists(old));
         Assert.Contains(Path.Combine("wwwroot", "Admin", "CourseAdmin", "Logo"), Logo());

@@ -456,7 +456,7 @@ namespace Controller.Controllers.Course
                 }
                 var supportedTypes = new[] { "jpg", "png", "mp4", "jpeg", "gif" };
                 // Ensure at least one file is uploaded
-                bool fileuploaded = mediaFile.banner != null;
+                bool fileuploaded = mediaFile.banner != null || mediaFile.video != null;
                 if (!fileuploaded)
                 {
                     return BadRequest("At least one file (image or video) is required.");
@@ -503,6 +503,7 @@ namespace Controller.Controllers.Course
 
                         course.CourseBanner = image_newfile;
                     }
+                    else return NotFound(new { status = 0, message = "Course not found." });
                 }
 
                 // Validate and save the video
@@ -535,6 +536,7 @@ namespace Controller.Controllers.Course
                             }
                         }
                     }
+                    else return NotFound(new { status = 0, message = "Course not found." });
                     // Save the video file
                     var video_rename = $"Coursevedio{Guid.NewGuid()}.{vid_extension}";  // Unique name for the video
                     var video_newfile = Path.Combine(baseFilePath, video_rename);
@@ -650,7 +652,7 @@ namespace Controller.Controllers.Course
                 }
                 // Check for duplicate Course name
                 var checkproductname = await context.Coursemasters
-                    .Where(t => t.Coursename.ToLower() == create_Coursescs.course_name.ToLower())
+                    .Where(t => t.Coursename.ToLower() == create_Coursescs.course_name.Trim().ToLower())
                     .FirstOrDefaultAsync();
 
                 if (checkproductname != null)
@@ -712,13 +714,13 @@ namespace Controller.Controllers.Course
                     MaximumTestOfEarn = create_Coursescs.max_test_earn,
                     MaximumTestPoints = create_Coursescs.max_test_points,
                     IncreaseRank = create_Coursescs.increase_rank,
-                    CourseVideoPath = create_Coursescs.media_files?.video?.FileName,
+                    CourseVideoPath = create_Coursescs.media_files?.video == null ? null : Path.Combine(_env.WebRootPath, await WebRootFiles.SaveAsync(create_Coursescs.media_files.video, "Course", "Coursevedio")),
                     CourseTypeId = courseTypeId,
                     IsAutomaticUserActivation = create_Coursescs.is_automatic_user_activation,
                     SendMailCourseAdmin = create_Coursescs.send_Mail_Course_Admin,
                     LoginNotification = create_Coursescs.login_notification,
                     Createddate = DateTime.UtcNow,
-                    CourseBanner = create_Coursescs.media_files?.banner?.FileName,
+                    CourseBanner = create_Coursescs.media_files?.banner == null ? null : Path.Combine(_env.WebRootPath, await WebRootFiles.SaveAsync(create_Coursescs.media_files.banner, "Course", "course")),
                     CreateTestUsingAi = create_Coursescs.create_test_using_ai,
                     Createdby = create_Coursescs.userid,
                     RemovalCriteria = removalCriteria
@@ -1356,6 +1358,7 @@ namespace Controller.Controllers.Course
         public async Task<IActionResult> UpdateCourseadmin([FromForm] CourseadminUpdateDto updateDto)
         {
             using var context = new gallenex_incheckContext1();
+            string image_Path = null;
             var courseadmin = await context.Courseadmins.FindAsync(updateDto.course_admin_id);
             if (courseadmin != null)
             {
@@ -1370,13 +1373,7 @@ namespace Controller.Controllers.Course
                     {
                         string htt = existingFilePath;
                         var core = htt.Split(Path.DirectorySeparatorChar + "Admin" + Path.DirectorySeparatorChar);
-                        var image_Path = Path.Combine(_env.WebRootPath, "Admin", core[1]);
-
-                        // ✅ Delete file if exists
-                        if (image_Path != null && System.IO.File.Exists(image_Path))
-                        {
-                            System.IO.File.Delete(image_Path);
-                        }
+                        image_Path = Path.Combine(_env.WebRootPath, "Admin", core[1]);
                     }
                 }
             }
@@ -1459,6 +1456,12 @@ namespace Controller.Controllers.Course
                 collegeExists.Phonenumber = updateDto.phone_number;
 
                 await context.SaveChangesAsync();
+
+                // ✅ Delete the old file if exists, once the record points to the new one
+                if (image_Path != null && System.IO.File.Exists(image_Path))
+                {
+                    System.IO.File.Delete(image_Path);
+                }
                 return Ok(new
                 {
                     page_status = 1,
