@@ -171,7 +171,7 @@ namespace Controller.Controllers.Invoice
                
 
             }
-            return new Invoice_Log();
+            return StatusCode(500);
         }
 
         [HttpGet("get_userbasedinvoicepaging")]

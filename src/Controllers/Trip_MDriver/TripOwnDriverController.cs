@@ -50,7 +50,7 @@ namespace Controller.Controllers.Trip_MDriver
             }
             catch (Exception ex)
             {
-                return NotFound(ex.Message);
+                return StatusCode(500, "Error");
             }
         }
 
@@ -197,7 +197,7 @@ namespace Controller.Controllers.Trip_MDriver
                 Vehicle_CreationCarai result = await OwnDriverRepo.GetvehicleOwn(vc_id, user_id);
                 if (result == null)
                 {
-                    return BadRequest(ValidationProblem());
+                    return ValidationProblem();
                 }
                 return Ok(result);
             }
@@ -216,7 +216,7 @@ namespace Controller.Controllers.Trip_MDriver
                 CaraiUserServiceDetails? result = await OwnDriverRepo.GettotaldriverAsync(user_);
                 if (result == null)
                 {
-                    return BadRequest(ValidationProblem());
+                    return ValidationProblem();
                 }
                 return Ok(result);
             }
@@ -235,7 +235,7 @@ namespace Controller.Controllers.Trip_MDriver
                 Service_OpManager? result = await OwnDriverRepo.GetservicemanagerAsync(user_id);
                 if (result == null)
                 {
-                    return BadRequest(ValidationProblem());
+                    return ValidationProblem();
                 }
                 return Ok(result);
             }
