@@ -179,7 +179,7 @@ namespace Controller.Controllers.Courseadminlogin
 
                 var emailJobKey = DataLayer.Jobs.JobKeys.SendNewEmailLoginOtpDetails;
 
-                var backgroundJobManager = HttpContext.RequestServices.GetService(typeof(DataLayer.Helpers.IBackgroundJobManager)) as DataLayer.Helpers.IBackgroundJobManager;
+                var backgroundJobManager = HttpContext.RequestServices.GetService<DataLayer.Helpers.IBackgroundJobManager>();
 
                 backgroundJobManager?.ExecuteAsync(emailJobKey, emailJobData);
                     
