@@ -30,43 +30,35 @@ namespace Controller.Controllers.Course
         [HttpDelete("delete_course_subscriber")]
         public async Task<IActionResult> CourseSubscriberDelete(int id, int deleted_by)
         {
-            var result = _subscriberRepository.CourseSubscriberDeleteRepos(id, deleted_by);
-
-            return result;
-
+            return _subscriberRepository.CourseSubscriberDeleteRepos(id, deleted_by);
         }
         [HttpGet("subscribers_paging")]
         public async Task<IActionResult> GetSubscribers([FromQuery] UserQueryParameters queryParameters)
         {
-            var result = await _subscriberRepository.GetSubscribersRepos(queryParameters);
-            return result;
+            return await _subscriberRepository.GetSubscribersRepos(queryParameters);
         }
         [HttpGet("subscriber_byid")]
         public async Task<IActionResult> GetSubscriptionsForCourseAdmin(int courseAdminId, int userId)
         {
-            var result = await _subscriberRepository.GetSubscriptionsForCourseAdminRepos(courseAdminId, userId);
-            return result;
+            return await _subscriberRepository.GetSubscriptionsForCourseAdminRepos(courseAdminId, userId);
         }
         [HttpGet("subscribercourse_byid")]
         public async Task<IActionResult> GetSubscriptionsForCourseAdmincourse(int courseAdminId, int userId)
         {
-            var result = await _subscriberRepository.GetSubscriptionsForCourseAdmincourseRepos(courseAdminId, userId);
-            return result;
+            return await _subscriberRepository.GetSubscriptionsForCourseAdmincourseRepos(courseAdminId, userId);
         }
 
         [HttpGet("get_driver_subscriptions")]
         public async Task<IActionResult> GetDriverSubscriptions([FromQuery] int userId, string domainId)
         {
-            var result = await _subscriberRepository.GetDriverSubscriptionsRepos(userId, domainId);
-            return result;
+            return await _subscriberRepository.GetDriverSubscriptionsRepos(userId, domainId);
         }
 
         [AllowAnonymous]
         [HttpGet("setup-payment-intent")]
         public async Task<IActionResult> SetupPaymentIntent()
         {
-            var result = await _subscriberRepository.SetupPaymentIntentRepos();
-            return result;
+            return await _subscriberRepository.SetupPaymentIntentRepos();
         }
 
         [HttpPost("create-payment-intent-no-commission")]
@@ -85,8 +77,7 @@ namespace Controller.Controllers.Course
 
         public async Task<IActionResult> CreateCheckoutSession([FromBody] CheckoutSessionRequest request)
         {
-            var result = await _subscriberRepository.CreateCheckoutSessionReps(request);
-            return result;
+            return await _subscriberRepository.CreateCheckoutSessionReps(request);
         }
 
         [HttpPost("ProcessPaymentIntentId")]
@@ -99,42 +90,35 @@ namespace Controller.Controllers.Course
         [HttpGet("success")]
         public IActionResult Success([FromQuery] string session_id)
         {
-            var result = _subscriberRepository.SuccessRepos(session_id);
-
-            return result;
+            return _subscriberRepository.SuccessRepos(session_id);
         }
         [HttpPost("save-payment")]
         public async Task<IActionResult> SavePayment([FromBody] PaymentCompleteRequest paymentCompleteRequest)
         {
-            var result = await _subscriberRepository.SavePaymentRepos(paymentCompleteRequest);
-            return result;
+            return await _subscriberRepository.SavePaymentRepos(paymentCompleteRequest);
         }
 
         [AllowAnonymous]
         [HttpPost("save-payment_opregistration")]
         public async Task<IActionResult> SavePaymentregistration([FromBody] Subscription_Request subscription_Request)
         {
-            var result = await _subscriberRepository.SavePaymentregistrationRepos(subscription_Request);
-            return result;
+            return await _subscriberRepository.SavePaymentregistrationRepos(subscription_Request);
         }
         [HttpPost("save-payment_marketplace")]
         public async Task<IActionResult> SavePaymentmarket([FromBody] Subscription_Requestmarket subscription_Request)
         {
-            var result = await _subscriberRepository.SavePaymentmarketRepos(subscription_Request);
-            return result;
+            return await _subscriberRepository.SavePaymentmarketRepos(subscription_Request);
         }
         [AllowAnonymous]
         [HttpPost("save-payment_companyreg")]
         public async Task<IActionResult> SavePaymentcompany([FromBody] Subscription_Requestcompany subscription_Request)
         {
-            var result = await _subscriberRepository.SavePaymentcompanyRepos(subscription_Request);
-            return result;
+            return await _subscriberRepository.SavePaymentcompanyRepos(subscription_Request);
         }
         [HttpPost("save-payment_marketplacefleet")]
         public async Task<IActionResult> SavePaymentmarketfleet([FromBody] Subscription_Requestmarketfleet subscription_Request)
         {
-            var result = await _subscriberRepository.SavePaymentmarketfleetRepos(subscription_Request);
-            return result;
+            return await _subscriberRepository.SavePaymentmarketfleetRepos(subscription_Request);
         }
     }
 }

@@ -29,18 +29,14 @@ namespace Controller.Controllers.Repair
         [HttpGet("get_repairpaging")]
         public async Task<IActionResult> GetAllrepair([FromQuery] CompanyRequest queryParameters)// New Driver
         {
-            GeneralExecutionResponse entity = new GeneralExecutionResponse();
-            entity = await new RepairBL().GetrepairDetailsPagingAsync(queryParameters);
-            return Ok(entity);
+            return Ok(await new RepairBL().GetrepairDetailsPagingAsync(queryParameters));
         }
 
 
         [HttpGet("get_repairById")]
         public async Task<IActionResult> GetRepairById([FromQuery] int repair_id)// New Driver
         {
-            GeneralExecutionResponse entity = new GeneralExecutionResponse();
-            entity = await new RepairBL().GetRepairByIdAsync(repair_id);
-            return Ok(entity);
+            return Ok(await new RepairBL().GetRepairByIdAsync(repair_id));
         }
 
 
@@ -48,9 +44,7 @@ namespace Controller.Controllers.Repair
         [Route("update_Repair")]
         public async Task<IActionResult> UpdateRepair(Repair_UpdateRequest repair_UpdateRequest)// update Driver
         {
-            GeneralExecutionResponse entity = new GeneralExecutionResponse();
-            entity = await new RepairBL().UpdateRepairAsync(repair_UpdateRequest);
-            return Ok(entity);
+            return Ok(await new RepairBL().UpdateRepairAsync(repair_UpdateRequest));
         }
 
 
@@ -58,9 +52,7 @@ namespace Controller.Controllers.Repair
         [Route("update_RepairComponent")]
         public async Task<IActionResult> UpdateRepairComponent(RepairComponent_Update repairComponent_Update)// update Driver
         {
-            GeneralExecutionResponse entity = new GeneralExecutionResponse();
-            entity = await new RepairBL().UpdateRepairCopomentAsync(repairComponent_Update);
-            return Ok(entity);
+            return Ok(await new RepairBL().UpdateRepairCopomentAsync(repairComponent_Update));
         }
 
 
@@ -68,9 +60,7 @@ namespace Controller.Controllers.Repair
         [Route("update_RepairStatus")]
         public async Task<IActionResult> UpdateRepairStatus(Repair_Status repairComponent_Update)// update Driver
         {
-            GeneralExecutionResponse entity = new GeneralExecutionResponse();
-            entity = await new RepairBL().RepairStatusAsync(repairComponent_Update);
-            return Ok(entity);
+            return Ok(await new RepairBL().RepairStatusAsync(repairComponent_Update));
         }
 
         [HttpPost("create_breakdown")]
@@ -90,18 +80,14 @@ namespace Controller.Controllers.Repair
         [HttpGet("get_inspectionservice")]
         public async Task<IActionResult> GetAllinspectionservice(int tripid)// New Driver
         {
-            GeneralExecutionResponse entity = new GeneralExecutionResponse();
-            entity = await new RepairBL().GetAllinspectionserviceAsync(tripid);
-            return Ok(entity);
+            return Ok(await new RepairBL().GetAllinspectionserviceAsync(tripid));
         }
 
         [HttpPut]
         [Route("update_summary")]
         public async Task<IActionResult> UpdateRepairsemmary(SummaryRepair summaryRepair)
         {
-            GeneralExecutionResponse entity = new GeneralExecutionResponse();
-            entity = await new RepairBL().UpdateRepairsemmaryAsync(summaryRepair);
-            return Ok(entity);
+            return Ok(await new RepairBL().UpdateRepairsemmaryAsync(summaryRepair));
         }
 
         [HttpGet]
@@ -109,18 +95,14 @@ namespace Controller.Controllers.Repair
         public async Task<ActionResult<Repair_Logs>> GetTripLogid(int repairid)//update travel service
         {
 
-            Repair_Logs generalExecutionResponse = new Repair_Logs();
-            generalExecutionResponse = await new RepairBL().GetRepairLogId(repairid);
-            return generalExecutionResponse;
+            return await new RepairBL().GetRepairLogId(repairid);
         }
 
 
         [HttpGet("get_invoicerepairpaging")]
         public async Task<IActionResult> GetAllrepairinvoice([FromQuery] CompanyRequest queryParameters)// New Driver
         {
-            GeneralExecutionResponse entity = new GeneralExecutionResponse();
-            entity = await new RepairBL().GetrepairInvoiceDetailsPagingAsync(queryParameters);
-            return Ok(entity);
+            return Ok(await new RepairBL().GetrepairInvoiceDetailsPagingAsync(queryParameters));
         }
 
         /// <summary>
@@ -130,9 +112,7 @@ namespace Controller.Controllers.Repair
         [HttpGet("get_repairpagingservice")]
         public async Task<IActionResult> GetAllrepairbasedservice([FromQuery] CompanyRequestservice queryParameters)// New Driver
         {
-            GeneralExecutionResponse entity = new GeneralExecutionResponse();
-            entity = await new RepairBL().GetrepairDetailsPagingadminAsync(queryParameters);
-            return Ok(entity);
+            return Ok(await new RepairBL().GetrepairDetailsPagingadminAsync(queryParameters));
         }
 
     }

@@ -28,18 +28,14 @@ namespace Controller.Controllers.SubscriptionPlan
         [Route("get_subscriptionpriceplan")]
         public async Task<IActionResult> GetPricePlan() // New Company
         {
-            GeneralExecutionResponse generalExecutionResponse = new GeneralExecutionResponse();
-            generalExecutionResponse = await new Subscription_PlanBL().GetpriceplanAsync();
-            return Ok(generalExecutionResponse);
+            return Ok(await new Subscription_PlanBL().GetpriceplanAsync());
         }
 
         [HttpGet]
         [Route("get_owneroperatordetails")]
         public async Task<IActionResult> GetDriverVehicledetails([FromQuery] CompanyRequest queryParameters) // New Company
         {
-            GeneralExecutionResponse entity = new GeneralExecutionResponse();
-            entity = await new Subscription_PlanBL().OwnerOperatorDetailsAsync(queryParameters);
-            return Ok(entity);
+            return Ok(await new Subscription_PlanBL().OwnerOperatorDetailsAsync(queryParameters));
         }
 
 
@@ -47,9 +43,7 @@ namespace Controller.Controllers.SubscriptionPlan
         [HttpPost("create_subscriptionpriceplan")]
         public async Task<ActionResult> PostPricePlan([FromBody] Subscription_Create pricing)
         {
-            var result = await new Subscription_PlanBL().CreatePlanDetailsAsync(pricing);
-
-            return Ok(result);
+            return Ok(await new Subscription_PlanBL().CreatePlanDetailsAsync(pricing));
            
         }
 
@@ -59,27 +53,20 @@ namespace Controller.Controllers.SubscriptionPlan
         [Route("get_subscriptionplanbyid")]
         public async Task<ActionResult> GetByPlanId(Price_GetId price_GetId)
         {
-            GeneralExecutionResponse ge = new GeneralExecutionResponse();
-            ge = await new Subscription_PlanBL().GetPlanDetailsAsync(price_GetId.sub_id);
-            return Ok(ge);
+            return Ok(await new Subscription_PlanBL().GetPlanDetailsAsync(price_GetId.sub_id));
         }
 
         [HttpPut]
         [Route("update_subscriptionpriceplan")]
         public async Task<IActionResult> UpdatePricePlan([FromBody] Subscription_Update update_Priceplan)
         {
-            GeneralExecutionResponse entity = new GeneralExecutionResponse();
-
-            entity = await new Subscription_PlanBL().UpdatePlanDetailsAsync(update_Priceplan);
-            return Ok(entity);
+            return Ok(await new Subscription_PlanBL().UpdatePlanDetailsAsync(update_Priceplan));
         }
 
         [HttpPut("update_subscriptionplanstatus")]
         public async Task<IActionResult> UpdatePlanStatus(Update_Status update_Status)
         {
-            GeneralExecutionResponse entity = new GeneralExecutionResponse();
-            entity = await new Subscription_PlanBL().UpdatePlanstatusAsync(update_Status);
-            return Ok(entity);
+            return Ok(await new Subscription_PlanBL().UpdatePlanstatusAsync(update_Status));
 
         }
 
@@ -88,18 +75,13 @@ namespace Controller.Controllers.SubscriptionPlan
         [Route("get_subscriptionpriceplanweb")]
         public async Task<IActionResult> GetPricePlanall() // New Company
         {
-            GeneralExecutionResponse generalExecutionResponse = new GeneralExecutionResponse();
-            generalExecutionResponse = await new Subscription_PlanBL().GetpriceplanallAsync();
-            return Ok(generalExecutionResponse);
+            return Ok(await new Subscription_PlanBL().GetpriceplanallAsync());
         }
 
         [HttpGet("GetmarketSubscription")]
         public async Task<IActionResult> GetDiscountedSubscriptions(int opdriver_id)
         {
-            var subscriptionFlow = new SubscriptionFlowService();
-            List<DiscountedSubscriptionDetailsViewModels> getdrivesub = await subscriptionFlow
-                .GetDiscountedSubscriptionsAsync(opdriver_id);
-            return Ok(getdrivesub);
+            return Ok(await new SubscriptionFlowService().GetDiscountedSubscriptionsAsync(opdriver_id));
         }
 
         [HttpGet("GetAmountDifferences")]
