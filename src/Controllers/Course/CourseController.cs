@@ -160,8 +160,8 @@ namespace Controller.Controllers.Course
             try
             {
                 using var updateDbContext = new gallenex_incheckContext1();
-                var updatecoummodeid = await updateDbContext.Courseadmins.FirstOrDefaultAsync(s => s.Courseadminid == courseadmin_Update.course_admin_id);
-                if (updatecoummodeid == null)
+                var courseadmin = await updateDbContext.Courseadmins.FirstOrDefaultAsync(s => s.Courseadminid == courseadmin_Update.course_admin_id);
+                if (courseadmin == null)
                 {
                     return NotFound("updatecoummodeid ID not found.");
                 }
@@ -194,16 +194,16 @@ namespace Controller.Controllers.Course
                 }
 
                 // Check for duplicate course admin name
-                var existingTutorial = await updateDbContext.Courseadmins
+                var existingCourseadmin = await updateDbContext.Courseadmins
                     .FirstOrDefaultAsync(t => t.Courseadminname == productName && t.Courseadminid != courseadmin_Update.course_admin_id);
 
-                if (existingTutorial != null)
+                if (existingCourseadmin != null)
                 {
                     return BadRequest(new
                     {
                         status = 0,
                         message = $"A tutorial with name '{productName}' already exists.",
-                        existing_tutorial_id = existingTutorial.Courseadminid
+                        existing_tutorial_id = existingCourseadmin.Courseadminid
                     });
                 }
 
@@ -284,35 +284,35 @@ namespace Controller.Controllers.Course
                 }
 
                 // ✅ Update
-                updatecoummodeid.Courseadminname = productName;
-                updatecoummodeid.Shortname = courseadmin_Update.shortname;
-                updatecoummodeid.Website = courseadmin_Update.website;
-                updatecoummodeid.Email = courseadmin_Update.email.ToLower();
-                updatecoummodeid.BillingUsername = courseadmin_Update.billing_username;
-                updatecoummodeid.Phonenumber = courseadmin_Update.phone_number;
-                updatecoummodeid.CommModeId = collegemodeId;
-                updatecoummodeid.Instansrc = courseadmin_Update.Instansrc;
-                updatecoummodeid.Address = courseadmin_Update.address;
-                updatecoummodeid.CourseCategoryId = coursecategoryId;
-                updatecoummodeid.CourseTypeId = courseTypeId;
-                updatecoummodeid.Tabcount = courseadmin_Update.tab_count;
-                updatecoummodeid.Studentscount = courseadmin_Update.students_count;
-                updatecoummodeid.PricingTypeId = pricingTypeId;
-                updatecoummodeid.BillingAmount = courseadmin_Update.billing_amount;
-                updatecoummodeid.PocName = courseadmin_Update.poc_name;
-                updatecoummodeid.WhatsappNumber = courseadmin_Update.whatsapp_number;
-                updatecoummodeid.Status = courseadmin_Update.status;
-                updatecoummodeid.Releasestatus = "released";
-                updatecoummodeid.Createddate = DateTime.Now;
-                updatecoummodeid.Createdby = courseadmin_Update.modifiedby;
-                updatecoummodeid.Isdeleted = 0;
+                courseadmin.Courseadminname = productName;
+                courseadmin.Shortname = courseadmin_Update.shortname;
+                courseadmin.Website = courseadmin_Update.website;
+                courseadmin.Email = courseadmin_Update.email.ToLower();
+                courseadmin.BillingUsername = courseadmin_Update.billing_username;
+                courseadmin.Phonenumber = courseadmin_Update.phone_number;
+                courseadmin.CommModeId = collegemodeId;
+                courseadmin.Instansrc = courseadmin_Update.Instansrc;
+                courseadmin.Address = courseadmin_Update.address;
+                courseadmin.CourseCategoryId = coursecategoryId;
+                courseadmin.CourseTypeId = courseTypeId;
+                courseadmin.Tabcount = courseadmin_Update.tab_count;
+                courseadmin.Studentscount = courseadmin_Update.students_count;
+                courseadmin.PricingTypeId = pricingTypeId;
+                courseadmin.BillingAmount = courseadmin_Update.billing_amount;
+                courseadmin.PocName = courseadmin_Update.poc_name;
+                courseadmin.WhatsappNumber = courseadmin_Update.whatsapp_number;
+                courseadmin.Status = courseadmin_Update.status;
+                courseadmin.Releasestatus = "released";
+                courseadmin.Createddate = DateTime.Now;
+                courseadmin.Createdby = courseadmin_Update.modifiedby;
+                courseadmin.Isdeleted = 0;
                 await updateDbContext.SaveChangesAsync();
-                WatchLogSafe("INFO", $"CourseAdmin updated: {updatecoummodeid.Email}");
+                WatchLogSafe("INFO", $"CourseAdmin updated: {courseadmin.Email}");
                 return Ok(new
                 {
                     page_status = 1,
                     message = "Course admin form is updated successfully !",
-                    course_admin_id = updatecoummodeid.Courseadminid
+                    course_admin_id = courseadmin.Courseadminid
                 });
             }
             catch (FormatException ex)
@@ -444,8 +444,8 @@ namespace Controller.Controllers.Course
                 {
                     return BadRequest("Base file path is null or empty.");
                 }
-                string catid = mediaFile.course_id.ToString();
-                if (string.IsNullOrWhiteSpace(catid))
+                string courseIdText = mediaFile.course_id.ToString();
+                if (string.IsNullOrWhiteSpace(courseIdText))
                 {
                     return BadRequest("Course ID is required.");
                 }
@@ -489,9 +489,8 @@ namespace Controller.Controllers.Course
                             string existingFilePath = course.CourseBanner;
                             if (existingFilePath.Length > 0)
                             {
-                                string htt = existingFilePath;
-                                var core = htt.Split(Path.DirectorySeparatorChar + "Admin" + Path.DirectorySeparatorChar);
-                                var image_Path = Path.Combine(_env.WebRootPath, "Admin", core[1]);
+                                var pathParts = existingFilePath.Split(Path.DirectorySeparatorChar + "Admin" + Path.DirectorySeparatorChar);
+                                var image_Path = Path.Combine(_env.WebRootPath, "Admin", pathParts[1]);
 
                                 // ✅ Delete file if exists
                                 if (image_Path != null && System.IO.File.Exists(image_Path))
@@ -524,14 +523,13 @@ namespace Controller.Controllers.Course
                             string existingFilePath = course.CourseVideoPath;
                             if (existingFilePath.Length > 0)
                             {
-                                string htt = existingFilePath;
-                                var core = htt.Split(Path.DirectorySeparatorChar + "Admin" + Path.DirectorySeparatorChar);
-                                var image_Path = Path.Combine(_env.WebRootPath, "Admin", core[1]);
+                                var pathParts = existingFilePath.Split(Path.DirectorySeparatorChar + "Admin" + Path.DirectorySeparatorChar);
+                                var video_Path = Path.Combine(_env.WebRootPath, "Admin", pathParts[1]);
 
                                 // ✅ Delete file if exists
-                                if (image_Path != null && System.IO.File.Exists(image_Path))
+                                if (video_Path != null && System.IO.File.Exists(video_Path))
                                 {
-                                    System.IO.File.Delete(image_Path);
+                                    System.IO.File.Delete(video_Path);
                                 }
                             }
                         }
@@ -544,10 +542,10 @@ namespace Controller.Controllers.Course
                     await mediaFile.video.CopyToAsync(stream);
                     course.CourseVideoPath = video_newfile;
                 }
-                var courseid = await context.Coursemasters.FirstOrDefaultAsync(p => p.Id == mediaFile.course_id);
-                if (courseid != null)
+                var courseRecord = await context.Coursemasters.FirstOrDefaultAsync(p => p.Id == mediaFile.course_id);
+                if (courseRecord != null)
                 {
-                    courseid.Createdby = mediaFile.userid;
+                    courseRecord.Createdby = mediaFile.userid;
                 }
 
                 // Save changes to the database
@@ -651,17 +649,17 @@ namespace Controller.Controllers.Course
                     });
                 }
                 // Check for duplicate Course name
-                var checkproductname = await context.Coursemasters
+                var existingCourse = await context.Coursemasters
                     .Where(t => t.Coursename.ToLower() == create_Coursescs.course_name.Trim().ToLower())
                     .FirstOrDefaultAsync();
 
-                if (checkproductname != null)
+                if (existingCourse != null)
                 {
                     return BadRequest(new
                     {
                         status = 0,
                         message = "Product Name already exists.",
-                        existing_tutorial_id = checkproductname.Id
+                        existing_tutorial_id = existingCourse.Id
                     });
                 }
 
@@ -756,18 +754,18 @@ namespace Controller.Controllers.Course
             {
                 using (var updateDbContext = new gallenex_incheckContext1())
                 {
-                    var updatestudentquiz = await updateDbContext.Coursemasters.FirstOrDefaultAsync(s => s.Id == update_Courses.course_id);
-                    if (updatestudentquiz == null)
+                    var course = await updateDbContext.Coursemasters.FirstOrDefaultAsync(s => s.Id == update_Courses.course_id);
+                    if (course == null)
                     {
                         return NotFound("courses Id not found.");
                     }
                     // Validate Course Admin Id
-                    var coursemakeId = await updateDbContext.Courseadmins
+                    var courseadminId = await updateDbContext.Courseadmins
                         .Where(t => t.Courseadminid == update_Courses.course_admin_id && t.Isdeleted != 1)
                         .Select(t => t.Courseadminid)
                         .FirstOrDefaultAsync();
 
-                    if (coursemakeId == 0)
+                    if (courseadminId == 0)
                     {
                         return BadRequest(new
                         {
@@ -878,30 +876,30 @@ namespace Controller.Controllers.Course
                         });
                     }
 
-                    updatestudentquiz.Coursename = update_Courses.course_name.Trim();
-                    updatestudentquiz.Courseadminid = update_Courses.course_admin_id;
-                    updatestudentquiz.CourseCategoryId = update_Courses.course_category_id;
-                    updatestudentquiz.CourseShortName = update_Courses.course_short_name;
-                    updatestudentquiz.CourseDescription = update_Courses.course_description;
-                    updatestudentquiz.CourseTypeId = update_Courses.course_type_id;
-                    updatestudentquiz.Timelimit = update_Courses.time_limit;
-                    updatestudentquiz.TestTimelimit = update_Courses.test_time_limit;
-                    updatestudentquiz.Startdate = update_Courses.start_date;
-                    updatestudentquiz.Enddate = update_Courses.end_date;
-                    updatestudentquiz.Courseselecttimefrom = update_Courses.course_select_timefrom;
-                    updatestudentquiz.Courseselecttimeto = update_Courses.course_select_timeto;
-                    updatestudentquiz.EnablePricing = update_Courses.is_enable_pricing;
-                    updatestudentquiz.PricingTypeId = pricingTypeId;
-                    updatestudentquiz.MaximumTestOfEarn = update_Courses.max_test_earn;
-                    updatestudentquiz.MaximumTestPoints = update_Courses.max_test_points;
-                    updatestudentquiz.IncreaseRank = update_Courses.increase_rank;
-                    updatestudentquiz.IsAutomaticUserActivation = update_Courses.is_automatic_user_activation;
-                    updatestudentquiz.SendMailCourseAdmin = update_Courses.Send_Mail_Course_Admin;
-                    updatestudentquiz.LoginNotification = update_Courses.login_notification;
-                    updatestudentquiz.Createddate = DateTime.UtcNow;
-                    updatestudentquiz.CreateTestUsingAi = update_Courses.create_test_using_ai;
-                    updatestudentquiz.Createdby = update_Courses.userid;
-                    updatestudentquiz.RemovalCriteria = removalCriteria;
+                    course.Coursename = update_Courses.course_name.Trim();
+                    course.Courseadminid = update_Courses.course_admin_id;
+                    course.CourseCategoryId = update_Courses.course_category_id;
+                    course.CourseShortName = update_Courses.course_short_name;
+                    course.CourseDescription = update_Courses.course_description;
+                    course.CourseTypeId = update_Courses.course_type_id;
+                    course.Timelimit = update_Courses.time_limit;
+                    course.TestTimelimit = update_Courses.test_time_limit;
+                    course.Startdate = update_Courses.start_date;
+                    course.Enddate = update_Courses.end_date;
+                    course.Courseselecttimefrom = update_Courses.course_select_timefrom;
+                    course.Courseselecttimeto = update_Courses.course_select_timeto;
+                    course.EnablePricing = update_Courses.is_enable_pricing;
+                    course.PricingTypeId = pricingTypeId;
+                    course.MaximumTestOfEarn = update_Courses.max_test_earn;
+                    course.MaximumTestPoints = update_Courses.max_test_points;
+                    course.IncreaseRank = update_Courses.increase_rank;
+                    course.IsAutomaticUserActivation = update_Courses.is_automatic_user_activation;
+                    course.SendMailCourseAdmin = update_Courses.Send_Mail_Course_Admin;
+                    course.LoginNotification = update_Courses.login_notification;
+                    course.Createddate = DateTime.UtcNow;
+                    course.CreateTestUsingAi = update_Courses.create_test_using_ai;
+                    course.Createdby = update_Courses.userid;
+                    course.RemovalCriteria = removalCriteria;
                     await updateDbContext.SaveChangesAsync();
 
                     WatchLogSafe("INFO", $"Course updated: id={update_Courses.course_id}");
@@ -909,7 +907,7 @@ namespace Controller.Controllers.Course
                     {
                         status = 1,
                         message = "Course form is updated successfully !",
-                        course_id = updatestudentquiz.Id
+                        course_id = course.Id
                     });
                 }
             }
@@ -1001,40 +999,40 @@ namespace Controller.Controllers.Course
                 var allTopics = await context.Topics.Where(t => allModules.Select(m => m.Id).Contains(t.ModuleId) && t.IsDeleted != 1).OrderByDescending(t => t.Createddate).ToListAsync();
                 var allCourseTopics = await context.Coursetopics.Where(t => allTopics.Select(to => to.Id).Contains(t.TopicId) && t.IsDeleted != 1).OrderByDescending(t => t.CreatedDate).ToListAsync();
 
-                var paginatedResult = results
-                    .Select(colleges => new DataLayer.Models.Response.Course.Course
+                var courseDetails = results
+                    .Select(course => new DataLayer.Models.Response.Course.Course
                     {
-                        course_id = colleges.Id,
-                        course_name = colleges.Coursename,
-                        course_highlights = colleges.Courseadmin.Courseadminname,
-                        course_short_name = colleges.CourseShortName,
-                        course_description = colleges.CourseDescription,
-                        time_limit = colleges.Timelimit,
-                        test_time_limit = colleges.TestTimelimit,
-                        start_date = colleges.Startdate,
-                        end_date = colleges.Enddate,
-                        course_select_timefrom = colleges.Courseselecttimefrom,
-                        course_select_timeto = colleges.Courseselecttimeto,
-                        is_enable_pricing = colleges.EnablePricing,
-                        max_test_earn = colleges.MaximumTestOfEarn,
-                        max_test_points = colleges.MaximumTestPoints,
-                        increase_rank = colleges.IncreaseRank,
-                        video_path_file = colleges.CourseVideoPath,
-                        course_banner = colleges.CourseBanner,
-                        is_automatic_user_activation = colleges.IsAutomaticUserActivation,
-                        Send_Mail_Course_Admin = colleges.SendMailCourseAdmin ?? 1,
-                        login_notification = colleges.LoginNotification ?? 1,
-                        create_test_using_ai = colleges.CreateTestUsingAi ?? 1,
-                        mode_of_communication_crud = DataLayer.Models.Response.Course.ModeOfCommunication_Course.Getbyid(colleges),
-                        course_category_crud = DataLayer.Models.Response.Course.CourseCategory_Course.Getbyid(colleges),
-                        course_type_crud = DataLayer.Models.Response.Course.CourseType_Course.Getbyid(colleges),
-                        amount_type_crud = DataLayer.Models.Response.Course.Amounttype_Course.Getbyid(colleges),
-                        removal_criteria = colleges.RemovalCriteria,
-                        login_notification_crud = DataLayer.Models.Response.Course.Login_Notification_course.Getbyid(colleges),
-                        automatic_certificate_generationget = DataLayer.Models.Response.Course.automatic_certificate_generation_Course.Getbyid(colleges),
-                        company_name = context.Companydetails.Where(t => t.CourseadminId == colleges.Courseadminid).Count() > 0 ? context.Companydetails.Where(t => t.CourseadminId == colleges.Courseadminid).First().Companyname : null,
+                        course_id = course.Id,
+                        course_name = course.Coursename,
+                        course_highlights = course.Courseadmin.Courseadminname,
+                        course_short_name = course.CourseShortName,
+                        course_description = course.CourseDescription,
+                        time_limit = course.Timelimit,
+                        test_time_limit = course.TestTimelimit,
+                        start_date = course.Startdate,
+                        end_date = course.Enddate,
+                        course_select_timefrom = course.Courseselecttimefrom,
+                        course_select_timeto = course.Courseselecttimeto,
+                        is_enable_pricing = course.EnablePricing,
+                        max_test_earn = course.MaximumTestOfEarn,
+                        max_test_points = course.MaximumTestPoints,
+                        increase_rank = course.IncreaseRank,
+                        video_path_file = course.CourseVideoPath,
+                        course_banner = course.CourseBanner,
+                        is_automatic_user_activation = course.IsAutomaticUserActivation,
+                        Send_Mail_Course_Admin = course.SendMailCourseAdmin ?? 1,
+                        login_notification = course.LoginNotification ?? 1,
+                        create_test_using_ai = course.CreateTestUsingAi ?? 1,
+                        mode_of_communication_crud = DataLayer.Models.Response.Course.ModeOfCommunication_Course.Getbyid(course),
+                        course_category_crud = DataLayer.Models.Response.Course.CourseCategory_Course.Getbyid(course),
+                        course_type_crud = DataLayer.Models.Response.Course.CourseType_Course.Getbyid(course),
+                        amount_type_crud = DataLayer.Models.Response.Course.Amounttype_Course.Getbyid(course),
+                        removal_criteria = course.RemovalCriteria,
+                        login_notification_crud = DataLayer.Models.Response.Course.Login_Notification_course.Getbyid(course),
+                        automatic_certificate_generationget = DataLayer.Models.Response.Course.automatic_certificate_generation_Course.Getbyid(course),
+                        company_name = context.Companydetails.Where(t => t.CourseadminId == course.Courseadminid).Count() > 0 ? context.Companydetails.Where(t => t.CourseadminId == course.Courseadminid).First().Companyname : null,
 
-                        modules = allModules.Where(m => m.CourseId == colleges.Id).Select(m => new DataLayer.Models.Response.Course.Module
+                        modules = allModules.Where(m => m.CourseId == course.Id).Select(m => new DataLayer.Models.Response.Course.Module
                         {
                             module_id = m.Id,
                             module_name = m.ModuleName,
@@ -1069,7 +1067,7 @@ namespace Controller.Controllers.Course
                     })
                     .FirstOrDefault();
 
-                return Ok(paginatedResult);
+                return Ok(courseDetails);
             }
             catch (Exception ex)
             {
@@ -1184,18 +1182,18 @@ namespace Controller.Controllers.Course
         }
         [HttpGet]
         [Route("get_coursecategory")]
-        public async Task<IActionResult> GetCourse_type()
+        public async Task<IActionResult> GetCourseCategory()
         {
             try
             {
                 using (var context = new gallenex_incheckContext1())
                 {
                     var result = await context.Coursecategories
-                   .Where(xx => xx.Isdeleted != 1)
-                     .Select(getVehicle => new
+                   .Where(c => c.Isdeleted != 1)
+                     .Select(category => new
                      {
-                         course_category_id = getVehicle.Id,
-                         course_category_name = getVehicle.Name
+                         course_category_id = category.Id,
+                         course_category_name = category.Name
                      })
                      .ToListAsync();
                     return Ok(result);
@@ -1208,18 +1206,18 @@ namespace Controller.Controllers.Course
         }
         [HttpGet]
         [Route("get_coursetype")]
-        public async Task<IActionResult> GetVehicle_type()
+        public async Task<IActionResult> GetCourseType()
         {
             try
             {
                 using (var context = new gallenex_incheckContext1())
                 {
                     var result = await context.Coursetypes
-                        .Where(xx => xx.Isdeleted != 1)
-                        .Select(getVehicle => new
+                        .Where(t => t.Isdeleted != 1)
+                        .Select(courseType => new
                         {
-                            course_type_id = getVehicle.Id,
-                            course_type_name = getVehicle.Name,
+                            course_type_id = courseType.Id,
+                            course_type_name = courseType.Name,
                         })
                         .ToListAsync();
                     return Ok(result);
@@ -1239,11 +1237,11 @@ namespace Controller.Controllers.Course
                 using (var context = new gallenex_incheckContext1())
                 {
                     var result = await context.Pricingtypes
-                        .Where(xx => xx.Isdeleted != 1)
-                        .Select(getVehicle => new
+                        .Where(p => p.Isdeleted != 1)
+                        .Select(pricingType => new
                         {
-                            amount_type_id = getVehicle.Id,
-                            amount_type_name = getVehicle.Name,
+                            amount_type_id = pricingType.Id,
+                            amount_type_name = pricingType.Name,
                         })
                         .ToListAsync();
                     return Ok(result);
@@ -1371,9 +1369,8 @@ namespace Controller.Controllers.Course
                     string existingFilePath = courseadmin.Logo;
                     if (existingFilePath.Length > 0)
                     {
-                        string htt = existingFilePath;
-                        var core = htt.Split(Path.DirectorySeparatorChar + "Admin" + Path.DirectorySeparatorChar);
-                        image_Path = Path.Combine(_env.WebRootPath, "Admin", core[1]);
+                        var pathParts = existingFilePath.Split(Path.DirectorySeparatorChar + "Admin" + Path.DirectorySeparatorChar);
+                        image_Path = Path.Combine(_env.WebRootPath, "Admin", pathParts[1]);
                     }
                 }
             }
@@ -1405,10 +1402,10 @@ namespace Controller.Controllers.Course
                     message = $"Invalid image file extension. Supported types: {string.Join(", ", supportedTypes)}"
                 });
             }
-            var targetFilePath = $"CollegeIcon{Guid.NewGuid()}.{img_extension}";
+            var logoFileName = $"CollegeIcon{Guid.NewGuid()}.{img_extension}";
             var newPath = Path.Combine(_env.WebRootPath, "Admin", "CourseAdmin", "Logo") + Path.DirectorySeparatorChar;
             Directory.CreateDirectory(Path.GetDirectoryName(newPath));
-            var path_file = Path.Combine(newPath, targetFilePath);
+            var path_file = Path.Combine(newPath, logoFileName);
             using var stream = new FileStream(path_file, FileMode.Create);
             await updateDto.logo.CopyToAsync(stream);
             try
@@ -1433,17 +1430,17 @@ namespace Controller.Controllers.Course
                 }
 
 
-                var existingtutorial = await context.Courseadmins.FirstOrDefaultAsync(t =>
+                var existingCourseadmin = await context.Courseadmins.FirstOrDefaultAsync(t =>
                     t.Courseadminname == updateDto.courseadmin_name.Trim() &&
                     t.Courseadminid != updateDto.course_admin_id);
 
-                if (existingtutorial != null)
+                if (existingCourseadmin != null)
                 {
                     return BadRequest(new
                     {
                         page_status = 0,
                         message = $"A tutorial with name '{updateDto.courseadmin_name.Trim()}' already exists.",
-                        existing_tutorial_id = existingtutorial.Courseadminid
+                        existing_tutorial_id = existingCourseadmin.Courseadminid
                     });
                 }
 
