@@ -19,15 +19,15 @@ namespace Controller.Controllers.Inspection_MDriver
             {
                 var repo = new InspectionOwnDriver_Repo(dbcon);            
 
-                    var subitem = await repo.GetChecklistMaster(inspRefId);
+                    var master = await repo.GetChecklistMaster(inspRefId);
 
-                    if (subitem.status == 1)
+                    if (master.status == 1)
                     {
-                        return Ok(subitem);
+                        return Ok(master);
                     }
                     else
                     {
-                        return NotFound(subitem);
+                        return NotFound(master);
                     }
             }
         }
@@ -38,15 +38,15 @@ namespace Controller.Controllers.Inspection_MDriver
             using (var dbcon = new DBConnection())
             {
                 var repo = new InspectionOwnDriver_Repo(dbcon);
-                var subitem = await repo.GetChecklistItemDatas(inspRefId, ckId);
+                var item = await repo.GetChecklistItemDatas(inspRefId, ckId);
 
-                if (subitem.status == 1)
+                if (item.status == 1)
                 {
-                    return Ok(subitem);
+                    return Ok(item);
                 }
                 else
                 {
-                    return NotFound(subitem);
+                    return NotFound(item);
                 }
             }
         }
@@ -189,8 +189,8 @@ namespace Controller.Controllers.Inspection_MDriver
         {
             using (var dbcon = new DBConnection())
             {
-                var breakdwon = new Brekdown_Repo(dbcon);
-                var createbreakdown =  await breakdwon.CreateBreakDown(breakdown_Create);
+                var repo = new Brekdown_Repo(dbcon);
+                var createbreakdown =  await repo.CreateBreakDown(breakdown_Create);
                 if (createbreakdown.status == 1)
                 {
                     return Ok(createbreakdown);

@@ -56,14 +56,14 @@ namespace Controller.Controllers.Invoice
             using (var dbcon = new DBConnection())
             {
                 var repo = new InvoiceApi_Repo(dbcon);
-                var repaircomponentId = await repo.GetByIdRepairComponent(id);
-                if (repaircomponentId.status == 1)
+                var repairComponent = await repo.GetByIdRepairComponent(id);
+                if (repairComponent.status == 1)
                 {
-                    return Ok(repaircomponentId);
+                    return Ok(repairComponent);
                 }
                 else
                 {
-                    return NotFound(repaircomponentId);
+                    return NotFound(repairComponent);
                 }
             }
         }
@@ -73,14 +73,14 @@ namespace Controller.Controllers.Invoice
             using (var dbcon = new DBConnection())
             {
                 var repo = new InvoiceApi_Repo(dbcon);
-                var company_Id = await repo.GetByInvoiceId(invoice_id);
-                if(company_Id.status == 1)
+                var invoice = await repo.GetByInvoiceId(invoice_id);
+                if(invoice.status == 1)
                 {
-                   return Ok(company_Id); 
+                   return Ok(invoice); 
                 }
                 else
                 {
-                    return NotFound(company_Id);
+                    return NotFound(invoice);
                 }
             }
         }
@@ -111,53 +111,53 @@ namespace Controller.Controllers.Invoice
             using (var dbcon = new DBConnection())
             {
                 var repo = new InvoiceApi_Repo(dbcon);
-                var company_Invoice = await repo.GetByInvoiceIdPaging(queryParameters);
-                if (company_Invoice != null && company_Invoice.Items.Count > 0)
+                var invoices = await repo.GetByInvoiceIdPaging(queryParameters);
+                if (invoices != null && invoices.Items.Count > 0)
                 {
-                    return Ok(company_Invoice);
+                    return Ok(invoices);
                 }
                 else
                 {
-                    return NotFound(company_Invoice);
+                    return NotFound(invoices);
                 }
             }
         }
         [HttpPut, Route("update_invoice"),Consumes("multipart/form-data")]
-        public async Task<IActionResult> Updatetrip([FromForm] Invoice_Update invoice_Update)
+        public async Task<IActionResult> UpdateInvoice([FromForm] Invoice_Update invoice_Update)
         {
             using (var dbcon = new DBConnection())
             {
                 var repo = new MediaHandler(dbcon);
                 var type = "update";
-                var updatetrip = await repo.UpdateInvoice(invoice_Update,type);
-                if (updatetrip.status == 1)
+                var updatedInvoice = await repo.UpdateInvoice(invoice_Update,type);
+                if (updatedInvoice.status == 1)
                 {
-                    return Ok(updatetrip);
+                    return Ok(updatedInvoice);
                 }
-                else if (updatetrip.status == -1)
+                else if (updatedInvoice.status == -1)
                 {
-                    return StatusCode(409, updatetrip);
+                    return StatusCode(409, updatedInvoice);
                 }
                 else
                 {
-                    return NotFound(updatetrip);
+                    return NotFound(updatedInvoice);
                 }
             }
         }
 
         [HttpGet, Route("get_invoicelogbyid")] 
-        public async Task<ActionResult<Invoice_Log>>GetTripLogid(int invoiceid)
+        public async Task<ActionResult<Invoice_Log>>GetInvoiceLogId(int invoiceid)
         {
             try
             {
                 using (var dbcon = new DBConnection())
                 {
                     var repo = new InvoiceApi_Repo(dbcon);
-                    var repsonse = await repo.GetInvoiceLogId(invoiceid);
+                    var response = await repo.GetInvoiceLogId(invoiceid);
 
-                    if(repsonse != null)
+                    if(response != null)
                     {
-                        return Ok(repsonse);
+                        return Ok(response);
                     }
                     else
                     {
@@ -180,14 +180,14 @@ namespace Controller.Controllers.Invoice
             using (var dbcon = new DBConnection())
             {
                 var repo = new InvoiceApi_Repo(dbcon);
-                var company_Invoice = await repo.GetByUserInvoiceIdPaging(queryParameters);
-                if (company_Invoice != null && company_Invoice.Items.Count > 0)
+                var invoices = await repo.GetByUserInvoiceIdPaging(queryParameters);
+                if (invoices != null && invoices.Items.Count > 0)
                 {
-                    return Ok(company_Invoice);
+                    return Ok(invoices);
                 }
                 else
                 {
-                    return NotFound(company_Invoice);
+                    return NotFound(invoices);
                 }
             }
         }
@@ -197,14 +197,14 @@ namespace Controller.Controllers.Invoice
             using (var dbcon = new DBConnection())
             {
                 var repo = new InvoiceApi_Repo(dbcon);
-                var company_Id = await repo.GetByInvoiceUserId(invoice_id,user_id);
-                if (company_Id.status == 1)
+                var invoice = await repo.GetByInvoiceUserId(invoice_id,user_id);
+                if (invoice.status == 1)
                 {
-                    return Ok(company_Id);
+                    return Ok(invoice);
                 }
                 else
                 {
-                    return NotFound(company_Id);
+                    return NotFound(invoice);
                 }
             }
         }
@@ -236,18 +236,18 @@ namespace Controller.Controllers.Invoice
             using (var dbcon = new DBConnection())
             {
                 var repo = new Payment_KeyRepo(dbcon);
-                var checklistinspection = await repo.UpdatePaymentLive(payment_Keylive_Update);
-                if (checklistinspection.status == 1)
+                var paymentKeys = await repo.UpdatePaymentLive(payment_Keylive_Update);
+                if (paymentKeys.status == 1)
                 {
-                    return Ok(checklistinspection);
+                    return Ok(paymentKeys);
                 }
-                else if (checklistinspection.status == -1)
+                else if (paymentKeys.status == -1)
                 {
-                    return StatusCode(409, checklistinspection);
+                    return StatusCode(409, paymentKeys);
                 }
                 else
                 {
-                    return StatusCode(406, checklistinspection.Message);
+                    return StatusCode(406, paymentKeys.Message);
                 }
             }
         }
@@ -257,18 +257,18 @@ namespace Controller.Controllers.Invoice
             using (var dbcon = new DBConnection())
             {
                 var repo = new Payment_KeyRepo(dbcon);
-                var checklistinspection = await repo.GetPaymentKeylive();
-                if (checklistinspection.status == 1)
+                var paymentKeys = await repo.GetPaymentKeylive();
+                if (paymentKeys.status == 1)
                 {
-                    return Ok(checklistinspection);
+                    return Ok(paymentKeys);
                 }
-                else if (checklistinspection.status == -1)
+                else if (paymentKeys.status == -1)
                 {
-                    return StatusCode(409, checklistinspection);
+                    return StatusCode(409, paymentKeys);
                 }
                 else
                 {
-                    return StatusCode(406, checklistinspection.Message);
+                    return StatusCode(406, paymentKeys.Message);
                 }
             }
         }

@@ -70,7 +70,7 @@ namespace Controller.Controllers.Repair
         }
 
         [HttpGet("get_Announce")]
-        public async Task<ActionResult> GetBreakdown(int tripid)// New Driver
+        public async Task<ActionResult> GetAnnouncement(int tripid)// New Driver
         {
             return Ok(await new RepairBL().GetAnnouncementbyid(tripid));
         }
@@ -92,7 +92,7 @@ namespace Controller.Controllers.Repair
 
         [HttpGet]
         [Route("get_repairlogbyid")]
-        public async Task<ActionResult<Repair_Logs>> GetTripLogid(int repairid)//update travel service
+        public async Task<ActionResult<Repair_Logs>> GetRepairLogId(int repairid)//update travel service
         {
 
             return await new RepairBL().GetRepairLogId(repairid);
