@@ -1,5 +1,4 @@
-using System.Net.Mail;
-using AppSettings.AppSetting;
+using DataLayer.Sender;
 using Quartz;
 
 namespace DataLayer.Jobs
@@ -19,14 +18,8 @@ namespace DataLayer.Jobs
                 otp = db.ApmincheckOtpmaster.Where(x => x.Otpemail == email)
                     .OrderByDescending(x => x.Otptimestamp).Select(x => x.Otp).FirstOrDefault();
 
-            var smtp = AppConfig.Configuration.GetSection("Smtp");
-            using var message = new MailMessage(smtp["Sender"], email)
-            {
-                Subject = data.GetString("subject_otp"),
-                Body = $"Dear {data.GetString("username")},\n\nYour one-time code as {data.GetString("roleuser")} is {otp}. It is valid for 2 minutes."
-            };
-            using var client = new SmtpClient(smtp["Host"], smtp.GetValue<int>("Port"));
-            await client.SendMailAsync(message);
+            await EmailSender.SendAsync(email, data.GetString("subject_otp"),
+                $"Dear {data.GetString("username")},\n\nYour one-time code as {data.GetString("roleuser")} is {otp}. It is valid for 2 minutes.");
         }
     }
 }
