@@ -60,10 +60,7 @@ namespace Controller.Controllers.Checklist
             {
                 var updateDto = updateDtos[index];
 
-                // Parsing odometer data from the update DTO
-                float? odometer = updateDto.Odometer != null ? float.Parse(updateDto.Odometer.ToString()) : null;
-
-                int itemid = CheckList_Data.UpdateSubItemData(updateDto);
+                CheckList_Data.UpdateSubItemData(updateDto);
             }
 
             // Returning a success response if the operation completes successfully
@@ -73,9 +70,6 @@ namespace Controller.Controllers.Checklist
         [HttpPut("update_subitem")]
         public async Task<IActionResult> UpdateSubItem([FromForm] SubItemUpdateDto updateDto)
         {
-
-            // Parsing odometer data from the update DTO
-            float? odometer = updateDto.Odometer != null ? float.Parse(updateDto.Odometer.ToString()) : null;
 
             int itemid = CheckList_Data.UpdateSubItemData(updateDto);
 
