@@ -62,11 +62,11 @@ namespace DataLayer.Repository.Concreate
         /// <summary>Changes the invoice's fields and, when a file comes, replaces its file; type names the change in the invoice log.</summary>
         public async Task<GeneralExecutionResponse> UpdateInvoice(Invoice_Update invoice_Update, string type)
         {
-            var oldPath = await _dbcon.Connection.QuerySingleOrDefaultAsync<(int id, string path)?>(
+            var invoice = await _dbcon.Connection.QuerySingleOrDefaultAsync<(int id, string path)?>(
                 "SELECT id, filepath FROM invoices WHERE id = @invoice_id AND isdeleted = 0", new { invoice_Update.invoice_id });
-            if (oldPath == null)
+            if (invoice == null)
                 return new GeneralExecutionResponse { status = 0, Message = "Invoice not found." };
-            var filePath = oldPath.Value.path;
+            var filePath = invoice.Value.path;
             if (invoice_Update.file != null)
             {
                 WebRootFiles.Delete(filePath);
